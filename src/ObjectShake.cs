@@ -1,0 +1,83 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Jitters position (and, unless isCamera, rotation) around the pose captured when Shake is called;
+/// AlwaysShake re-captures and restarts the shake every frame.
+/// </summary>
+public class ObjectShake : MonoBehaviour
+{
+    public float shake_decay = 0.002f;
+    public float shake_intensity = .3f;
+
+    private Vector3 originPosition;
+    private Quaternion originRotation;
+    public bool isCamera;
+    public bool AlwaysShake;
+
+    private float temp_shake_intensity = 0;
+    private float originalShakeIntensity;
+
+    private void Awake()
+    {
+        originalShakeIntensity = shake_intensity;
+    }
+    void OnCollisionEnter(Collision collision)
+    {
+    }
+
+    void Update()
+    {
+        if (temp_shake_intensity > 0)
+        {
+            if (!isCamera)
+            {
+                transform.localPosition = originPosition + Random.insideUnitSphere * temp_shake_intensity;
+                transform.rotation = new Quaternion(
+                    originRotation.x + Random.Range(-temp_shake_intensity, temp_shake_intensity) * .2f,
+                    originRotation.y + Random.Range(-temp_shake_intensity, temp_shake_intensity) * .2f,
+                    originRotation.z + Random.Range(-temp_shake_intensity, temp_shake_intensity) * .2f,
+                    originRotation.w + Random.Range(-temp_shake_intensity, temp_shake_intensity) * .2f);
+            }
+            transform.localPosition = originPosition + Random.insideUnitSphere * temp_shake_intensity;
+            // Falls linearly by shake_decay per frame, so 0.3 at 0.002 lasts about 150 frames
+            // whatever the frame rate.
+            temp_shake_intensity -= shake_decay;
+        }
+        if(AlwaysShake)
+        {
+            // Calling Shake each frame re-captures the current pose as origin, so the shaken
+            // offset becomes the new centre.
+            Shake(0,shake_intensity);
+        }
+    }
+
+    public void Shake(float time, float intensity)
+    {
+        // Also skips capturing the origin, so a shake requested while paused is dropped entirely.
+        if (Time.timeScale == 0) //so this doesnt run when the game is paused
+            return;
+        if (!isCamera)
+        {
+            originRotation = transform.rotation;
+        }
+        originPosition = transform.localPosition;
+
+        shake_intensity = intensity;
+        temp_shake_intensity = shake_intensity;
+        if(time > 0)
+        {
+            StartCoroutine("EndShake", time);
+        }
+    }
+
+    IEnumerator EndShake(float time)
+    {
+        // Keeps the shake alive every frame until the timer restores the starting intensity.
+        AlwaysShake = true;
+        yield return new WaitForSeconds(time);
+        shake_intensity = originalShakeIntensity;
+        AlwaysShake = false;
+    }
+}
