@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.EventSystems;
 /// <summary>
 /// Plays menu button sounds through the AudioManager object's AudioSource.
 /// </summary>

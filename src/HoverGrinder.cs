@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using PathCreation;
-using PathCreation.Examples;
 
 /// <summary>
 /// Turns the grind sound on while the player is on a rail on the hoverboard, and flashes the line

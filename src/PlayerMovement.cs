@@ -1,4 +1,3 @@
-using PathCreation.Examples;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

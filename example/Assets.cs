@@ -1,0 +1,126 @@
+// The project's assets as placeholders (clips with a length, named sprites and materials), the banks the
+// managers read, and the prefabs, built once under one inactive root; the Resources entries the scripts load.
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Audio;
+
+public static partial class Assets
+{
+    public static GameObject prefabRoot;
+    public static AudioMixer mixer;
+    public static AudioMixerGroup mixerGroup;
+    public static CharacterInfo[] characters;
+    public static WeaponType[] weapons;
+    public static StageInfo[] stages;
+    static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+
+    /// <summary>Every name the scripts pass to AudioManager.Play or Stop; the looping ones play on.</summary>
+    static readonly string[] SoundNames = { "bat_fullCharge", "bat_holdCharge", "bat_lunge", "charSelect", "charSelectSwitch", "countdown", "destructible_dmg", "dialogbox_endSentence", "dialogbox_enter", "exppickup", "focus_off", "focus_on", "gameOver", "homerun", "hover_driftspin", "hover_groundGrind", "hover_jumpdash", "hover_strafe", "hover_thud", "hoverboardRustle", "hovergrind_disconnect", "hovergrind_init", "hovergrind_loop", "hovertoggle_off", "hovertoggle_on", "inspect", "kickSFX", "levelup", "melee_smallcharge", "melee_swipe", "menu_byebye", "playerHurt", "playerspawn", "punchSFX", "speedboost", "summonCollide", "summonSelect", "summonSelect02", "wepHeatshot", "wepMenu", "wepOverheat", "wepRecover", "wepSelect", "wep_pickup" };
+    static readonly string[] LoopNames = { "bat_holdCharge", "hover_groundGrind", "hoverboardRustle", "hovergrind_loop" };
+
+    public static void Build()
+    {
+        clips.Clear();
+        prefabRoot = new GameObject("Prefabs");
+        prefabRoot.SetActive(false);
+        Object.DontDestroyOnLoad(prefabRoot);
+        mixer = new AudioMixer { name = "MasterMixer" };
+        mixerGroup = new AudioMixerGroup { name = "Master", audioMixer = mixer };
+        stages = new[]
+        {
+            new StageInfo { name = "StageInfo_Plaza", StageName = "Plaza", StageIcon = Sprite("icon_plaza"), StageLogo = Sprite("logo_plaza"), isCountDown = true, stageTime = 60, KarmaNeeded = 100 },
+            new StageInfo { name = "StageInfo_Track", StageName = "Track", StageIcon = Sprite("icon_track"), StageLogo = Sprite("logo_track"), KarmaNeeded = 50 },
+        };
+        weapons = new[]
+        {
+            Weapon("Fists", 0, w => { w.isMeleeWeapon = true; w.maxEnergy = 0; }),
+            Weapon("Blaster", 1, w => { }),
+            Weapon("Railgun", 1, w => { w.isRaycast = true; w.PiercingRayCast = true; w.displayLineRenderer = true; w.isAutomatic = false; }),
+            Weapon("Bat", 2, w => { w.isMeleeWeapon = true; w.maxEnergy = 0; }),
+            Weapon("Seeker", 1, w => { w.UniqueBehavior = true; w.startLocked = true; }),
+        };
+        characters = new[] { Character("Suki", false), Character("Telrilin", false), Character("Nate", true) };
+        BuildPrefabs();
+    }
+
+    public static AudioClip Clip(string name, float seconds = 0.5f)
+    {
+        if (!clips.TryGetValue(name, out AudioClip clip))
+            clips[name] = clip = AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+        return clip;
+    }
+
+    public static Sprite Sprite(string name) { return new Sprite { name = name }; }
+
+    public static Material Material(string name) { return new Material(Shader.Find("Standard")) { name = name }; }
+
+    public static Sound[] Sounds()
+    {
+        var sounds = new List<Sound>();
+        foreach (string n in SoundNames)
+            sounds.Add(new Sound { name = n, clip = Clip("sfx_" + n, System.Array.IndexOf(LoopNames, n) >= 0 ? 2f : 0.5f), volume = 1, pitch = 1, priority = 128, loop = System.Array.IndexOf(LoopNames, n) >= 0 });
+        return sounds.ToArray();
+    }
+
+    static WeaponType Weapon(string name, int holdType, System.Action<WeaponType> set)
+    {
+        var w = ScriptableObject.CreateInstance<WeaponType>();
+        w.name = "WeaponType_" + name;
+        w.WeaponName = name;
+        w.HoldType = holdType;
+        w.WeaponIcon = Sprite("icon_" + name);
+        w.weaponMaterial = Material("mat_" + name);
+        w.Equip = Clip("equip_" + name);
+        w.ShootSounds = new[] { Clip("shoot_" + name + "_1"), Clip("shoot_" + name + "_2"), Clip("shoot_" + name + "_3") };
+        w.lineRendColor = new[] { Color.white, Color.yellow, Color.red };
+        set(w);
+        return w;
+    }
+
+    static CharacterInfo Character(string name, bool locked)
+    {
+        var c = ScriptableObject.CreateInstance<CharacterInfo>();
+        c.name = "CharacterInfo_" + name;
+        c.CharacterName = name;
+        c.startLocked = locked;
+        c.MenuPotrait = Sprite("portrait_" + name);
+        c.footstep = Clip("footstep_" + name, 0.2f);
+        c.thud = Clip("thud_" + name);
+        c.jumpSFX = new[] { Clip("jump_" + name) };
+        c.hurtSFX = new[] { Clip("hurt_" + name) };
+        c.deathSFX = Clip("death_" + name);
+        c.HoverInit = Clip("hoverInit_" + name);
+        c.HoverDisable = Clip("hoverDisable_" + name);
+        c.HoverSprint = Clip("hoverSprint_" + name);
+        return c;
+    }
+
+    /// <summary>A new object under the given parent (or the prefab root), at a local position.</summary>
+    public static GameObject Make(string name, Transform parent = null, Vector3? local = null)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent ?? prefabRoot.transform, false);
+        go.transform.localPosition = local ?? Vector3.zero;
+        return go;
+    }
+
+    /// <summary>Sets a serialized private field, as the inspector does.</summary>
+    public static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    static void BuildPrefabs()
+    {
+        GameObject audioPlayer = Make("AudioPlayerObject");
+        audioPlayer.AddComponent<AudioSource>().playOnAwake = false;
+        audioPlayer.AddComponent<AudioPlayerDestroy>();
+        Resources.Add("ObjectPooling/Internal/AudioPlayerObject", audioPlayer);
+
+        GameObject pool = Make("ObjectPool");
+        pool.AddComponent<ObjectPool>().objects = PoolPrefabs();
+        Resources.Add("ObjectPooling/ObjectPool", pool);
+        StagePrefabs();
+    }
+}
