@@ -75,13 +75,19 @@ public static class Host
 
     static void Click(string[] words, TextWriter output)
     {
-        GameObject go = GameObject.Find(words[1]);
+        GameObject go = SceneObject(words[1]);
         string[] target = words[2].Split('.');
-        Component c = go == null ? null : go.GetComponents().FirstOrDefault(x => x.GetType().Name == target[0]);
+        object c = target[0] == "GameObject" ? go : go?.GetComponents().FirstOrDefault(x => x.GetType().Name == target[0]);
         MethodInfo m = c?.GetType().GetMethod(target[1]);
         if (m == null) { output.WriteLine("nothing to click: " + words[1] + " " + words[2]); return; }
         object[] args = m.GetParameters().Select(p => Convert.ChangeType(words[3], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         m.Invoke(c, args);
+    }
+
+    /// <summary>A scene object by name, active or not (as a UI binding holds it); never a prefab.</summary>
+    static GameObject SceneObject(string name)
+    {
+        return GameObject.Find(name) ?? GameObject.all.FirstOrDefault(g => g.name == name && g.transform.root != Assets.prefabRoot.transform);
     }
 
     static Component[] GetComponents(this GameObject go) { return go.GetComponentsInChildren<Component>().Where(c => c.gameObject == go).ToArray(); }
@@ -116,7 +122,7 @@ public static class Host
 
     static void Inspect(string name, TextWriter o)
     {
-        GameObject go = GameObject.Find(name);
+        GameObject go = SceneObject(name);
         if (go == null) { o.WriteLine("no object " + name); return; }
         o.WriteLine($"{go.name}: active {go.activeSelf} pos {go.transform.position}");
         foreach (Component c in go.GetComponents())

@@ -11,7 +11,7 @@ public static partial class GameScenes
     {
         SceneManager.AddScene("Scene_MainMenu", MainMenu);
         SceneManager.AddScene("Scene_Plaza", () => Stage(Assets.stages[0]));
-        SceneManager.AddScene("Scene_Track", () => Stage(Assets.stages[1]));
+        SceneManager.AddScene("Scene_Track", () => Track(Assets.stages[1]));
         SceneManager.AddScene("Scene_SukiHub", Hub);
         SceneManager.AddScene("Scene_ResultsScreen", Managers);
     }

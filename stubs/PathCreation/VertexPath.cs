@@ -32,7 +32,7 @@ namespace PathCreation
             {
                 Vector3 only = bezier.anchors.Count > 0 ? bezier.anchors[0] : Vector3.zero;
                 points.Add(space.TransformPoint(only));
-                localTangents.Add(new Vector3(0f, 0f, 1f));
+                localTangents.Add(Vector3.forward);
                 distances.Add(0f);
                 totalLength = 0f;
                 return;
@@ -72,7 +72,7 @@ namespace PathCreation
                     int b = Math.Min(i + 1, points.Count - 1);
                     tan = space.InverseTransformPoint(points[b]) - space.InverseTransformPoint(points[a]);
                 }
-                localTangents[i] = tan.magnitude < 1e-9f ? new Vector3(0f, 0f, 1f) : tan.normalized;
+                localTangents[i] = tan.magnitude < 1e-9f ? Vector3.forward : tan.normalized;
             }
         }
 
@@ -107,7 +107,7 @@ namespace PathCreation
                 }
             }
             Vector3 normal = Normal(tangent);
-            return worldRotation * FromBasis(tangent, normal);
+            return worldRotation * Quaternion.LookRotation(tangent, normal);
         }
 
         // The distance mapped onto 0..length by the instruction, then the sample index before it and the
@@ -180,16 +180,16 @@ namespace PathCreation
         // tangent, then rolled about the tangent by the normals angle.
         private Vector3 Normal(Vector3 tangent)
         {
-            Vector3 up = new Vector3(0f, 1f, 0f);
-            Vector3 n0 = up - tangent * Dot(up, tangent);
+            Vector3 up = Vector3.up;
+            Vector3 n0 = up - tangent * Vector3.Dot(up, tangent);
             if (n0.magnitude < 1e-4f)
             {
-                Vector3 fallback = new Vector3(0f, 0f, 1f);
-                n0 = fallback - tangent * Dot(fallback, tangent);
+                Vector3 fallback = Vector3.forward;
+                n0 = fallback - tangent * Vector3.Dot(fallback, tangent);
             }
             n0 = n0.normalized;
             float rad = normalsAngle * (float)Math.PI / 180f;
-            return n0 * (float)Math.Cos(rad) + Cross(tangent, n0) * (float)Math.Sin(rad);
+            return n0 * (float)Math.Cos(rad) + Vector3.Cross(tangent, n0) * (float)Math.Sin(rad);
         }
 
         private static Vector3 Evaluate(Vector3[] c, float t)
@@ -202,62 +202,6 @@ namespace PathCreation
         {
             float u = 1f - t;
             return (c[1] - c[0]) * (3f * u * u) + (c[2] - c[1]) * (6f * u * t) + (c[3] - c[2]) * (3f * t * t);
-        }
-
-        private static float Dot(Vector3 a, Vector3 b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
-        private static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
-        // The rotation that turns +z into forward and +y into up (as LookRotation(forward, up) does),
-        // for a unit forward and a unit up perpendicular to it.
-        private static Quaternion FromBasis(Vector3 forward, Vector3 up)
-        {
-            Vector3 right = Cross(up, forward).normalized;
-            up = Cross(forward, right);
-            float m00 = right.x, m01 = up.x, m02 = forward.x;
-            float m10 = right.y, m11 = up.y, m12 = forward.y;
-            float m20 = right.z, m21 = up.z, m22 = forward.z;
-            float trace = m00 + m11 + m22;
-            float x, y, z, w;
-            if (trace > 0f)
-            {
-                float s = (float)Math.Sqrt(trace + 1f) * 2f;
-                w = 0.25f * s;
-                x = (m21 - m12) / s;
-                y = (m02 - m20) / s;
-                z = (m10 - m01) / s;
-            }
-            else if (m00 > m11 && m00 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m00 - m11 - m22) * 2f;
-                w = (m21 - m12) / s;
-                x = 0.25f * s;
-                y = (m01 + m10) / s;
-                z = (m02 + m20) / s;
-            }
-            else if (m11 > m22)
-            {
-                float s = (float)Math.Sqrt(1f + m11 - m00 - m22) * 2f;
-                w = (m02 - m20) / s;
-                x = (m01 + m10) / s;
-                y = 0.25f * s;
-                z = (m12 + m21) / s;
-            }
-            else
-            {
-                float s = (float)Math.Sqrt(1f + m22 - m00 - m11) * 2f;
-                w = (m10 - m01) / s;
-                x = (m02 + m20) / s;
-                y = (m12 + m21) / s;
-                z = 0.25f * s;
-            }
-            return new Quaternion(x, y, z, w);
         }
     }
 }

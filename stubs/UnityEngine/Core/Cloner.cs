@@ -76,7 +76,7 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in t.GetFields(Declared))
             {
-                if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
+                if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                 if (!all && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType))) continue;
                 f.SetValue(to, CopyValue(f.GetValue(from), map, all, depth));
             }

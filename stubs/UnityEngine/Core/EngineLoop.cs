@@ -171,21 +171,24 @@ namespace UnityEngine
             if (o.destroyed) return;
             if (o is GameObject go)
             {
+                foreach (Component c in go.components.ToArray()) Release(c);
                 foreach (Transform child in go.transformField.children.ToArray()) DestroyNow(child.gameObject);
-                foreach (Component c in go.components.ToArray()) DestroyComponent(c);
+                foreach (Component c in go.components.ToArray()) c.destroyed = true;
                 go.transformField.parent?.children.Remove(go.transformField);
                 go.destroyed = true;
                 GameObject.all.Remove(go);
             }
             else if (o is Component comp)
             {
-                DestroyComponent(comp);
+                Release(comp);
+                comp.destroyed = true;
                 comp.gameObject.components.Remove(comp);
             }
             else o.destroyed = true;
         }
 
-        private static void DestroyComponent(Component c)
+        /// <summary>OnDisable and OnDestroy of a behaviour about to be destroyed; its routines end.</summary>
+        private static void Release(Component c)
         {
             if (c is MonoBehaviour mb)
             {
@@ -194,13 +197,13 @@ namespace UnityEngine
                 behaviours.Remove(mb);
                 foreach (Coroutine r in routines) if (r.owner == mb) r.done = true;
             }
-            c.destroyed = true;
         }
 
         /// <summary>Destroys every object and clears all static state, for a clean start.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in GameObject.all.ToArray()) if (go.transform.parent == null) DestroyNow(go);
+            for (int pass = 0; pass < 3 && GameObject.all.Count > 0; pass++)
+                foreach (GameObject go in GameObject.all.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             GameObject.all.Clear();
             behaviours.Clear();
             routines.Clear();

@@ -11,7 +11,8 @@ namespace UnityEngine
         private Transform parentField;
         internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; } = Vector3.zero;
-        public Quaternion localRotation { get; set; } = Quaternion.identity;
+        private Quaternion localRotationField = Quaternion.identity;
+        public Quaternion localRotation { get { return localRotationField; } set { localRotationField = Quaternion.Normalize(value); } }
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get { return parentField; } set { SetParent(value); } }

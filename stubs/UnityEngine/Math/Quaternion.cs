@@ -204,7 +204,7 @@ namespace UnityEngine
                 (float)(wa * a.w + wb * b.w)));
         }
 
-        private static Quaternion Normalize(Quaternion q)
+        internal static Quaternion Normalize(Quaternion q)
         {
             double n = Math.Sqrt(Dot(q, q));
             if (n < 1e-12) return identity;
