@@ -112,7 +112,7 @@ public static class Host
         }
         if (Timer.current) o.WriteLine("timer: " + Timer.current.timerText?.text);
         DialogManager dm = UnityEngine.Object.FindObjectOfType<DialogManager>();
-        if (dm && dm.dialogtext && dm.dialogtext.gameObject.activeInHierarchy) o.WriteLine("dialog: " + dm.dialogtext.text);
+        if (dm && dm.dialogtext && dm.dialogtext.gameObject.activeInHierarchy && dm.dialogtext.text != "") o.WriteLine("dialog: " + dm.dialogtext.text);
         foreach (Target t in UnityEngine.Object.FindAll<Target>()) o.WriteLine($"target: {t.name} health {t.Health}");
         foreach (var clip in AudioSource.log.Skip(clipsSeen)) o.WriteLine($"clip: {clip.time:0.00} {clip.obj} {clip.clip} {clip.volume:0.##}");
         clipsSeen = AudioSource.log.Count;

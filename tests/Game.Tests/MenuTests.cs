@@ -155,7 +155,7 @@ public class MenuTests
     {
         Play.Boot();
         Play.Run("frames 2");
-        Assert.Null(ObjectPool.current);
+        Assert.True(ObjectPool.current == null);
         ObjectPool.PlaySound(Assets.Clip("half", 0.5f), 0.7f);
         GameObject player = ObjectPool.current.objectLists[0].First(g => g.activeSelf);
         Assert.Equal(("AudioPlayerObject(Clone)", "half"), (AudioSource.log.Last().obj, AudioSource.log.Last().clip));

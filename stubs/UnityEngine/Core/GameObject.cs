@@ -76,12 +76,13 @@ namespace UnityEngine
             foreach (Component c in components.ToArray())
             {
                 if (!(c is Behaviour b) || c.destroyed) continue;
-                if (active && b is MonoBehaviour mb && !mb.awakened)
+                // Read afresh: an Awake may have deactivated the object (then no OnEnable, as in Unity).
+                if (activeInHierarchy && b is MonoBehaviour mb && !mb.awakened)
                 {
                     mb.awakened = true;
                     mb.CallMessage("Awake", null);
                 }
-                bool want = active && b.enabled;
+                bool want = activeInHierarchy && b.enabled;
                 if (want != b.enabledState && !c.destroyed)
                 {
                     b.enabledState = want;

@@ -1,0 +1,254 @@
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The first stage (build index 1): spawn, shop, movement, damage, pickups, score, HUD, pause,
+/// camera and sound, played with typed input.</summary>
+public class StageTests
+{
+    /// <summary>The first stage, loaded from the stage select; the summon shop is open.</summary>
+    internal static void Load(params string[] shop)
+    {
+        Play.Boot();
+        Play.Run("click Canvas_StageSelect StageSelection.Initialize", "frames 2");
+        Play.Run(shop);
+    }
+
+    /// <summary>The stage with the shop's choice (by default the bat) confirmed and picked up.</summary>
+    internal static void Enter(params string[] shop)
+    {
+        Load(shop);
+        Play.Run("tap Interact", "frames 60");
+    }
+
+    internal static Player P { get { return Player.current; } }
+
+    internal static Target T(string name) { return GameObject.Find(name).GetComponent<Target>(); }
+
+    internal static bool Played(string clip) { return AudioSource.log.Any(c => c.clip == clip); }
+
+    /// <summary>The weapon wheel: held, the mouse pointing at the slot, released.</summary>
+    internal static void Wheel(int slot)
+    {
+        double a = (72 * slot - 18) * System.Math.PI / 180;
+        string x = (3 * System.Math.Cos(a)).ToString(CultureInfo.InvariantCulture), y = (3 * System.Math.Sin(a)).ToString(CultureInfo.InvariantCulture);
+        Play.Run("hold WeaponSwitch", "axis WepInv_MouseX " + x, "axis WepInv_MouseY " + y, "frames 20");
+        Play.Run("release WeaponSwitch", "axis WepInv_MouseX 0", "axis WepInv_MouseY 0", "frames 2");
+    }
+
+    internal static void Place(float x, float z) { P.transform.position = new Vector3(x, 2, z); }
+
+    [Fact]
+    public void CountdownStartsAtTheFirstHitFinishesAtZeroAndKarmaRevealsTheGoal()
+    {
+        Enter("tap Horizontal");
+        Wheel(1);
+        Assert.Equal(100, P.maxKarma);
+        Assert.False(Timer.current.enabled);
+        P.currentKarma = 95;
+        Play.Run("hold Fire1", "frames 30", "release Fire1", "frames 60");
+        Assert.True(GameManager.instance.gameSessionStarted);
+        Assert.True(Timer.current.isCountingDown && Timer.current.t < 60 && Timer.current.t > 50);
+        Assert.Equal(100, P.currentKarma);
+        Assert.True(GameObject.Find("KarmaGoal").activeSelf);
+        Play.Run("frames 3600");
+        Assert.Equal(0, Timer.current.t);
+        Assert.Equal(Color.red, Timer.current.timerText.color);
+        Assert.True(Played("sfx_countdown"));
+    }
+
+    [Fact]
+    public void HubCharacterSpawnsAtThePlayerStartWithItsModelWeaponryAndTheShopOpen()
+    {
+        Play.Boot();
+        Play.Run("click MainMenuManager MainMenuManager.BeginDemo 1", "frames 60", "tap Jump", "frames 10");
+        Play.Run("axis Horizontal -1", "frames 1", "axis Horizontal 0", "frames 60", "tap Jump", "frames 220");
+        Assert.Equal("---Player", P.transform.parent.name);
+        Assert.Equal("Suki", P.charInf.CharacterName);
+        Assert.Equal("Model_Suki(Clone)", P.playerModel.name);
+        Assert.Equal(P.transform, P.playerModel.transform.parent);
+        Assert.Null(GameObject.Find("Info_playerstart"));
+        Assert.Same(P.transform.Find("CameraFollow").gameObject, CameraFollowTELRILIN.current.CameraFollowObj);
+        Assert.Equal(5, Info_weaponry.current.InstantiatedWeapons.Count);
+        Assert.All(Info_weaponry.current.InstantiatedWeapons, w => Assert.False(w.activeSelf));
+        Assert.True(SummonStoreManager.current.isEnabled && !P.playerMov.enabled);
+    }
+
+    [Fact]
+    public void ShopChoicesDropAsPickupsThatFlyToThePlayerAndFillTheWheel()
+    {
+        Load("tap Horizontal", "axis Vertical -1", "frames 1", "axis Vertical 0", "tap Horizontal", "frames 60");
+        SummonStoreManager shop = SummonStoreManager.current;
+        Assert.Equal(new[] { "Blaster", "Railgun" }, shop.selectedWeapons.Where(w => w).Select(w => w.WeaponName));
+        Assert.Equal("Railgun", shop.weaponName.text);
+        Play.Run("tap Interact", "frames 90");
+        Assert.Equal(new[] { "Fists", "Blaster", "Railgun" }, P.playerWep.weapons.Select(w => w.weaponInf.WeaponName));
+        Assert.Equal("icon_Railgun", WeaponInventory.current.wepSlots[2].sprite.name);
+        Assert.True(P.playerMov.enabled && !shop.isEnabled);
+    }
+
+    [Fact]
+    public void PlayerRunsSprintsJumpsAndLands()
+    {
+        Enter();
+        Play.Run("hold Vertical", "frames 40");
+        float run = P.playerRB.velocity.z;
+        Assert.True(run > 15);
+        Play.Run("hold Fire3", "frames 40");
+        Assert.True(P.playerRB.velocity.z > run && P.playerMov.currentStamina > 0);
+        Play.Run("release Fire3", "release Vertical", "frames 60", "hold Jump", "frames 10");
+        Assert.True(P.transform.position.y > 2.5f);
+        P.transform.position += Vector3.up * 10;
+        Play.Run("release Jump", "frames 90");
+        Assert.True(P.IsGrounded);
+        Assert.Equal(2, P.transform.position.y, 1);
+    }
+
+    [Fact]
+    public void HazardHurtsThroughArmorThenBlinksInvincibleAndDeathEndsTheRun()
+    {
+        Enter();
+        Place(-20, 0);
+        Play.Run("frames 5");
+        Assert.Equal((97, 12), (P.Health, P.Armor));
+        Assert.True(P.isInvincible);
+        Assert.Equal("av_hurt1_Telrilin", GameObject.Find("CharAvatar").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Play.Run("frames 30");
+        Assert.Equal(97, P.Health);
+        P.Health = 2;
+        Play.Run("frames 90");
+        Assert.True(P.isDead);
+        Assert.True(CharacterUI.current.GameOverFade.activeSelf && CameraFollowTELRILIN.current.loopAroundPlayer);
+        Assert.False(P.playerModel.activeSelf);
+        Assert.True(MusicManager.current.aSrc.volume < 1);
+    }
+
+    [Fact]
+    public void KnockbackThrowsThePlayerUpAndBackPierceSkipsArmorAndInvincibilityBlocksTheNext()
+    {
+        Enter();
+        P.RecieveDamage(10, Player.KnockbackTypes.Knockback, true);
+        P.RecieveDamage(10, Player.KnockbackTypes.None, false);
+        Assert.Equal((89, 15), (P.Health, P.Armor));
+        Play.Run("frames 2");
+        Assert.True(P.playerRB.velocity.y > 0 && P.playerRB.velocity.z < 0);
+    }
+
+    [Fact]
+    public void PickupsRaiseHealthAndArmorThenArmorDrainsAndPickupsRespawn()
+    {
+        Enter();
+        P.Health = 50;
+        Place(-8, 5);
+        Play.Run("hold Vertical", "frames 30", "release Vertical");
+        Assert.Equal(75, P.Health);
+        Assert.False(GameObject.Find("HealthPickup/Visual"));
+        Place(8, 5);
+        Play.Run("hold Vertical", "frames 30", "release Vertical", "frames 2");
+        Assert.Equal(114, P.Armor);
+        Play.Run("frames 240");
+        Assert.Equal(112, P.Armor);
+        Play.Run("frames 400");
+        Assert.True(GameObject.Find("HealthPickup/Visual"));
+    }
+
+    /// <summary>Fire1 held at the named crate, facing it from the spawn, until its health is at most the given.</summary>
+    internal static void ShootAt(string name, int health)
+    {
+        Target t = T(name);
+        P.transform.rotation = Quaternion.LookRotation(t.transform.position - P.transform.position - Vector3.up);
+        Play.Run("hold Fire1");
+        while (t && t.Health > health) Play.Run("frames 1");
+        Play.Run("release Fire1", "frames 1");
+    }
+
+    [Fact]
+    public void ChainedKillsBankIntoTheScoreOnceTheChainEnds()
+    {
+        Enter("tap Horizontal");
+        ScoreManager.current.FormChain();
+        Assert.Equal(0, ScoreManager.current.scoreBank);
+        Wheel(1);
+        ShootAt("Crate (1)", 25);
+        Play.Run("frames 200");
+        ShootAt("Crate", 0);
+        ShootAt("Crate (1)", 0);
+        Assert.Equal("2 Chain!! (+20)", ScoreManager.current.comboNameText.text);
+        Assert.Equal(25, ScoreManager.current.scoreBank);
+        Play.Run("frames 900");
+        Assert.Equal((25, 0), (ScoreManager.current.currentScore, ScoreManager.current.scoreBank));
+        Assert.Equal("Ok!", ScoreManager.current.comboNameText.text);
+    }
+
+    [Fact]
+    public void HudShowsMetersKarmaNotorietyAndFacesAndShakesTheWeaponIcon()
+    {
+        Enter("tap Horizontal");
+        Wheel(1);
+        CharacterUI ui = CharacterUI.current;
+        Assert.Equal(3, ui.m_UIShake);
+        Assert.Equal("icon_Blaster", ui.WeaponIcon.sprite.name);
+        Play.Run("hold Fire1", "frames 60");
+        Assert.Equal("mat_face_angry_Telrilin", P.playerModel.transform.Find("Base/Torso/Face").GetComponent<Renderer>().material.name);
+        Play.Run("release Fire1", "frames 20");
+        Assert.Equal("karma_1", ui.SukiHead.sprite.name);
+        Assert.True(ui.expFillMeter.fillAmount > 0);
+        Assert.NotEqual(0, ui.karmaSwirls[0].localEulerAngles.z);
+        P.Notoriety = 10;
+        Place(-20, 0);
+        Play.Run("frames 20");
+        Assert.Equal("star_filled", ui.notoStars[0].sprite.name);
+        Assert.True(ui.healthMeter.fillAmount < 1);
+    }
+
+    [Fact]
+    public void CancelPausesAndResumes()
+    {
+        Enter();
+        Play.Run("tap Cancel");
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Cursor.visible && GameObject.Find("Ctrl_Keyboard") && !GameObject.Find("Ctrl_Joypad"));
+        Play.Run("tap Cancel");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Cursor.visible);
+    }
+
+    [Fact]
+    public void CameraFollowsOrbitsFocusesAndIsPulledInFrontOfAWall()
+    {
+        Enter();
+        CameraFollowTELRILIN rig = CameraFollowTELRILIN.current;
+        Play.Run("axis \"Mouse X\" 1", "axis \"Mouse Y\" 5", "frames 30", "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0");
+        Assert.True(rig.rotY > 50);
+        Assert.Equal(80, rig.rotX);
+        Play.Run("hold Fire2", "frames 2");
+        Assert.True(rig.isFocused && rig.UI_TargetReticle.GetComponent<Renderer>().enabled);
+        Play.Run("release Fire2", "axis \"Mouse X\" -1", "axis \"Mouse Y\" -5", "frames 30", "axis \"Mouse X\" 0", "axis \"Mouse Y\" 0");
+        rig.rotX = rig.rotY = 0;
+        Place(0, -28);
+        Play.Run("frames 90");
+        Assert.Equal(P.transform.position.z, rig.transform.position.z, 1);
+        Assert.True(rig.CameraObj.transform.localPosition.z > -10);
+        Place(0, 0);
+        Play.Run("frames 90");
+        Assert.True(rig.CameraObj.transform.localPosition.z < -14);
+    }
+
+    [Fact]
+    public void SessionTracksPlayInTurnFootstepsSoundAndPooledPlayersReturn()
+    {
+        Enter();
+        Play.Run("hold Vertical", "frames 10", "release Vertical");
+        Assert.True(Played("footstep_Telrilin"));
+        ObjectPool.PlaySound(Assets.Clip("half_second", 0.5f));
+        GameObject player = ObjectPool.current.objectLists[0].Last(g => g.activeSelf);
+        Play.Run("frames 31");
+        Assert.False(player.activeSelf);
+        GameManager.instance.gameSessionStarted = true;
+        Play.Run("frames 2");
+        Assert.True(Played("music_session_1") && !Played("music_session_2"));
+        Play.Run("frames 185");
+        Assert.True(Played("music_session_2"));
+    }
+}
