@@ -34,11 +34,55 @@ public static partial class Assets
         };
         weapons = new[]
         {
-            Weapon("Fists", 0, w => { w.isMeleeWeapon = true; w.maxEnergy = 0; }),
-            Weapon("Blaster", 1, w => { }),
-            Weapon("Railgun", 1, w => { w.isRaycast = true; w.PiercingRayCast = true; w.displayLineRenderer = true; w.isAutomatic = false; }),
-            Weapon("Bat", 2, w => { w.isMeleeWeapon = true; w.maxEnergy = 0; }),
-            Weapon("Seeker", 1, w => { w.UniqueBehavior = true; w.startLocked = true; }),
+            // Fists are the unarmed slot that FistCombat drives, not a melee weapon (MeleeWeapon would switch
+            // FistCombat off); melee reach is a few units.
+            Weapon("Fists", 0, w =>
+            {
+                w.maxEnergy = 0;
+                w.FireRate = new float[] { 0.3f, 0.3f, 0.3f };
+                w.RayCastRange = new float[] { 5, 5, 7 };
+                w.RayCastWidth = new float[] { 2, 2, 2.5f };
+                w.RayCastMinDamage = new[] { 4, 5, 10 };
+                w.RayCastMaxDamage = new[] { 7, 9, 16 };
+            }),
+            Weapon("Blaster", 1, w =>
+            {
+                w.FireRate = new float[] { 0.1f, 0.08f, 0.06f };
+                w.energyPower = new float[] { 12, 10, 8 };
+                w.energyCooldown = new float[] { 0.5f, 0.6f, 0.7f };
+                w.screenShake = true;
+                w.Recoil = new[] { new Vector3(0, 0, -5), new Vector3(0, 0, -5), new Vector3(0, 0, -5) };
+            }),
+            Weapon("Railgun", 1, w =>
+            {
+                w.isRaycast = true;
+                w.PiercingRayCast = true;
+                w.displayLineRenderer = true;
+                w.isAutomatic = false;
+                w.energyPower = new float[] { 25, 20, 15 };
+                w.povZoom = 30;
+            }),
+            Weapon("Bat", 2, w =>
+            {
+                w.isMeleeWeapon = true;
+                w.maxEnergy = 0;
+                w.FireRate = new float[] { 0.5f, 0.4f, 0.3f };
+                w.RayCastRange = new float[] { 6, 7, 8 };
+                w.RayCastWidth = new float[] { 2.5f, 3, 3.5f };
+                w.RayCastMinDamage = new[] { 4, 6, 8 };
+                w.RayCastMaxDamage = new[] { 10, 12, 14 };
+                w.RayCastForce = new float[] { 10, 15, 20 };
+                w.RayCastUpwardsForce = new float[] { 10, 15, 20 };
+                w.sendsForce = true;
+            }),
+            Weapon("Seeker", 1, w =>
+            {
+                w.UniqueBehavior = true;
+                w.startLocked = true;
+                w.FireRate = new float[] { 0.2f, 0.15f, 0.1f };
+                w.ProjectileForce = 0;
+                w.shootVelocity = new[] { new Vector3(0, 20, 0), new Vector3(0, 20, 0), new Vector3(0, 20, 0) };
+            }),
         };
         characters = new[] { Character("Suki", false), Character("Telrilin", false), Character("Nate", true) };
         BuildPrefabs();
@@ -74,6 +118,8 @@ public static partial class Assets
         w.Equip = Clip("equip_" + name);
         w.ShootSounds = new[] { Clip("shoot_" + name + "_1"), Clip("shoot_" + name + "_2"), Clip("shoot_" + name + "_3") };
         w.lineRendColor = new[] { Color.white, Color.yellow, Color.red };
+        w.WeaponDescription = "The " + name + ".";
+        w.MaxValues = new float[] { 30, 60, 90 };
         set(w);
         return w;
     }

@@ -52,12 +52,15 @@ public static partial class Assets
         GameObject audioObj = Make("AudioObj");
         audioObj.AddComponent<AudioSource>().playOnAwake = false;
         Resources.Add("resource_audio/AudioObj", audioObj);
-        Resources.Add("resource_effects/particles/particle_flame", Effect("particle_flame", null, 0f));
+        GameObject flame = Effect("particle_flame", null, 0f);
+        flame.AddComponent<PositionSet>();
+        Resources.Add("resource_effects/particles/particle_flame", flame);
         lockonPrefab = Make("LockonGFX");
         lockonPrefab.AddComponent<SpriteRenderer>();
         lockonPrefab.AddComponent<PositionSet>();
 
-        WeaponStats();
+        weapons[1].Projectiles = new[] { bulletPrefab, bulletPrefab, bulletPrefab };
+        weapons[4].Projectiles = new[] { missilePrefab, missilePrefab, missilePrefab };
         foreach (WeaponType w in weapons)
         {
             w.WeaponObject = WeaponModel(w);
@@ -75,46 +78,7 @@ public static partial class Assets
         }
         playerPrefab = PlayerObject();
         Resources.Add("resource_player/Player", playerPrefab);
-    }
-
-    /// <summary>
-    /// The bank's stats as their assets would hold them. Fists are the unarmed slot that FistCombat drives,
-    /// so not a melee weapon (MeleeWeapon would switch FistCombat off); melee reach is a few units.
-    /// </summary>
-    static void WeaponStats()
-    {
-        WeaponType fists = weapons[0], blaster = weapons[1], railgun = weapons[2], bat = weapons[3], seeker = weapons[4];
-        foreach (WeaponType w in weapons)
-        {
-            w.WeaponDescription = "The " + w.WeaponName + ".";
-            w.MaxValues = new float[] { 30, 60, 90 };
-        }
-        fists.isMeleeWeapon = false;
-        fists.FireRate = new float[] { 0.3f, 0.3f, 0.3f };
-        fists.RayCastRange = new float[] { 5, 5, 7 };
-        fists.RayCastWidth = new float[] { 2, 2, 2.5f };
-        fists.RayCastMinDamage = new[] { 4, 5, 10 };
-        fists.RayCastMaxDamage = new[] { 7, 9, 16 };
-        blaster.Projectiles = new[] { bulletPrefab, bulletPrefab, bulletPrefab };
-        blaster.FireRate = new float[] { 0.1f, 0.08f, 0.06f };
-        blaster.energyPower = new float[] { 12, 10, 8 };
-        blaster.energyCooldown = new float[] { 0.5f, 0.6f, 0.7f };
-        blaster.screenShake = true;
-        blaster.Recoil = new[] { new Vector3(0, 0, -5), new Vector3(0, 0, -5), new Vector3(0, 0, -5) };
-        railgun.energyPower = new float[] { 25, 20, 15 };
-        railgun.povZoom = 30;
-        bat.FireRate = new float[] { 0.5f, 0.4f, 0.3f };
-        bat.RayCastRange = new float[] { 6, 7, 8 };
-        bat.RayCastWidth = new float[] { 2.5f, 3, 3.5f };
-        bat.RayCastMinDamage = new[] { 4, 6, 8 };
-        bat.RayCastMaxDamage = new[] { 10, 12, 14 };
-        bat.RayCastForce = new float[] { 10, 15, 20 };
-        bat.RayCastUpwardsForce = new float[] { 10, 15, 20 };
-        bat.sendsForce = true;
-        seeker.Projectiles = new[] { missilePrefab, missilePrefab, missilePrefab };
-        seeker.FireRate = new float[] { 0.2f, 0.15f, 0.1f };
-        seeker.ProjectileForce = 0;
-        seeker.shootVelocity = new[] { new Vector3(0, 20, 0), new Vector3(0, 20, 0), new Vector3(0, 20, 0) };
+        TrackPrefabs();
     }
 
     /// <summary>A particle effect that the pool takes back after its time (none when time is 0).</summary>
@@ -270,6 +234,7 @@ public static partial class Assets
         p.playerMeleeWep = go.AddComponent<MeleeWeapon>();
         p.playerMeleeWep.enabled = false;
         p.playerFists = go.AddComponent<FistCombat>();
+        go.AddComponent<Mover>();
         Make("CameraFollow", go.transform, new Vector3(0, 4, 0));
 
         p.playerMov.sprintSweat = Effect("SprintSweat", go.transform, 0f, new Vector3(0, 2, 0)).GetComponent<ParticleSystem>();

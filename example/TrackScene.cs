@@ -12,7 +12,6 @@ public static partial class GameScenes
     static void Track(StageInfo info)
     {
         StageBase(info);
-        Assets.TrackPrefabs();
         RenderSettings.skybox = Assets.Material("mat_skybox");
         new GameObject("Sky").AddComponent<RotateSky>();
 

@@ -160,17 +160,9 @@ public static partial class Assets
 {
     public static GameObject carPrefab, copPrefab, speedBurstPrefab;
 
-    /// <summary>
-    /// The track's prefabs, made once under the prefab root. The Player prefab gets its Mover (the node
-    /// rail carries the player through it), and the flame CarBehavior loads gets the PositionSet it sets.
-    /// </summary>
-    public static void TrackPrefabs()
+    /// <summary>The track's prefabs, made once under the prefab root.</summary>
+    static void TrackPrefabs()
     {
-        if (carPrefab && carPrefab.transform.parent == prefabRoot.transform) return;
-        if (!playerPrefab.GetComponent<Mover>()) playerPrefab.AddComponent<Mover>();
-        GameObject flame = Resources.Load("resource_effects/particles/particle_flame") as GameObject;
-        if (!flame.GetComponent<PositionSet>()) flame.AddComponent<PositionSet>();
-
         speedBurstPrefab = Make("SpeedBurst");
         speedBurstPrefab.AddComponent<ParticleSystem>();
         carPrefab = Car();
