@@ -37,7 +37,7 @@ namespace UnityEngine
 
         private static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map, List<GameObject> made)
         {
-            var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
+            var copy = new GameObject(source.name) { tag = source.tag };
             made.Add(copy);
             if (!source.activeSelf) copy.SetActive(false);
             if (source.transform is RectTransform) copy.transform.BecomeRect();

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool keptOnLoad;
         private bool activeSelfField = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -25,7 +23,6 @@ namespace UnityEngine
 
         public Transform transform { get { return transformField; } }
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf { get { return activeSelfField; } }
         public bool activeInHierarchy
         {
