@@ -264,7 +264,7 @@ public static partial class GameScenes
         }
     }
 
-    static TargetInfo TargetInfo(string name, System.Action<TargetInfo> set)
+    internal static TargetInfo TargetInfo(string name, System.Action<TargetInfo> set)
     {
         var t = ScriptableObject.CreateInstance<TargetInfo>();
         t.name = "TargetInfo_" + name;

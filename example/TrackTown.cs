@@ -169,17 +169,6 @@ public static partial class Assets
         copPrefab = Cop();
     }
 
-    static TargetInfo TrackTarget(string name, System.Action<TargetInfo> set)
-    {
-        var t = ScriptableObject.CreateInstance<TargetInfo>();
-        t.name = "TargetInfo_" + name;
-        t.TargetName = name;
-        t.HurtSound = new[] { Clip("hurt_" + name, 0.3f) };
-        t.DeathSound = Clip("death_" + name, 1f);
-        set(t);
-        return t;
-    }
-
     /// <summary>
     /// A car: its body (tagged "target", a trigger so shots land while it drives) turns along the path and
     /// holds the sight (its right is the way the car drives) and four spinning wheels; the solid box comes
@@ -192,7 +181,7 @@ public static partial class Assets
         BoxCollider box = car.AddComponent<BoxCollider>();
         box.size = new Vector3(4, 3, 8);
         Target t = car.AddComponent<Target>();
-        t.targetInf = TrackTarget("Car", i => { i.Health = 350; i.Notoriety = 2; i.Karma = 5; i.DeathExplosion = deathExplosionPrefab; i.deathMaterial = Material("mat_car_burnt"); i.shakeIntensity = 0.02f; });
+        t.targetInf = GameScenes.TargetInfo("Car", i => { i.Health = 350; i.Notoriety = 2; i.Karma = 5; i.DeathExplosion = deathExplosionPrefab; i.deathMaterial = Material("mat_car_burnt"); i.shakeIntensity = 0.02f; });
         t.targetCollider = box;
         t.targetRB = car.AddComponent<Rigidbody>();
         t.targetRB.useGravity = false;
@@ -229,7 +218,7 @@ public static partial class Assets
         GameObject cop = Make("Cop");
         cop.tag = "target";
         Target t = cop.AddComponent<Target>();
-        t.targetInf = TrackTarget("Cop", i => { i.Health = 40; i.Notoriety = 1; i.FacePlayerOnHurt = true; });
+        t.targetInf = GameScenes.TargetInfo("Cop", i => { i.Health = 40; i.Notoriety = 1; i.FacePlayerOnHurt = true; });
         t.targetCollider = cop.AddComponent<BoxCollider>();
         ((BoxCollider)t.targetCollider).size = new Vector3(2, 4, 2);
         t.targetRB = cop.AddComponent<Rigidbody>();
