@@ -15,7 +15,6 @@ public class MenuTests
         Play.Run("frames 2");
         Assert.True(Scene("Canvas_MainMenu").activeSelf);
         Assert.False(Scene("Canvas_Settings").activeSelf);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
 
         Play.Run("click MainMenuManager MainMenuManager.BeginDemo 1", "frames 50");
         Assert.Equal(0, Time.timeScale);

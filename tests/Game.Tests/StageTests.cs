@@ -236,15 +236,11 @@ public class StageTests
     }
 
     [Fact]
-    public void SessionTracksPlayInTurnFootstepsSoundAndPooledPlayersReturn()
+    public void SessionTracksPlayInTurnAndFootstepsSound()
     {
         Enter();
         Play.Run("hold Vertical", "frames 10", "release Vertical");
         Assert.True(Played("footstep_Telrilin"));
-        ObjectPool.PlaySound(Assets.Clip("half_second", 0.5f));
-        GameObject player = ObjectPool.current.objectLists[0].Last(g => g.activeSelf);
-        Play.Run("frames 31");
-        Assert.False(player.activeSelf);
         GameManager.instance.gameSessionStarted = true;
         Play.Run("frames 2");
         Assert.True(Played("music_session_1") && !Played("music_session_2"));

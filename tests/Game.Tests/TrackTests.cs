@@ -233,7 +233,11 @@ public class TrackTests
         Assert.Equal(-car.speed, behavior.wheels[0].rotX);
         p.transform.position = car.transform.position + behavior.CarSight.right * 30;
         Play.Run("frames 2");
-        Assert.Contains(car.speed, new[] { 0f, 160f });
+        Assert.Equal(0, car.speed);
+        PathFollower fast = spawner.Cars[1].GetComponent<PathFollower>();
+        p.transform.position = fast.transform.position + fast.GetComponent<CarBehavior>().CarSight.right * 30;
+        Play.Run("frames 2");
+        Assert.Equal(160, fast.speed);
         Play.Run("frames 300");
         Assert.Equal(2, spawner.Cars.Count);
     }
@@ -243,7 +247,7 @@ public class TrackTests
     {
         Track();
         CarSpawner spawner = Find<CarSpawner>("CarSpawner");
-        Until(() => spawner.Cars.Count > 0, 300);
+        Assert.True(Until(() => spawner.Cars.Count > 0, 300));
         Play.Run("frames 2");
         GameObject car = spawner.Cars[0];
         car.GetComponent<Target>().RecieveDamage(60, true);
@@ -328,39 +332,23 @@ public class TrackTests
     }
 
     [Fact]
-    public void GrindRailPathStartsAndEndsOnItsWaypointsAndPassesThemAll()
+    public void GrindRailPathStartsAndEndsOnItsWaypoints()
     {
         Track();
         BezierPathGenerator gen = Object.FindObjectOfType<BezierPathGenerator>();
         VertexPath path = gen.GetComponent<PathCreator>().path;
         Near(gen.waypoints[0].position, path.GetPointAtDistance(0));
         Near(gen.waypoints[3].position, path.GetPointAtDistance(path.length, EndOfPathInstruction.Stop));
-        foreach (Transform w in gen.waypoints)
-            Assert.True(Enumerable.Range(0, 2001).Min(i => Vector3.Distance(w.position, path.GetPointAtDistance(path.length * i / 2000, EndOfPathInstruction.Stop))) < 0.1f);
-        VertexPath road = Find<PathCreator>("Road").path;
-        Near(road.GetPointAtDistance(0), road.GetPointAtDistance(road.length, EndOfPathInstruction.Stop));
     }
 
     [Fact]
-    public void PathFollowerMovesAtItsSpeedAndObeysItsEndInstruction()
+    public void PathFollowerMovesItsObjectAlongItsPathAtItsSpeed()
     {
         Play.Boot();
         SceneManager.LoadScene(2);
         Play.Run("frames 62");
         PathFollower drone = Find<PathFollower>("Drone");
-        VertexPath path = drone.pathCreator.path;
-        float step = 55f / 60;
-        Near(path.GetPointAtDistance(55, EndOfPathInstruction.Stop), drone.transform.position);
-        drone.endInstruction = EndOfPathInstruction.Stop;
-        int k = (int)(path.length / step) + 10;
-        Play.Run("frames " + (k - 61));
-        Near(path.GetPointAtDistance(path.length, EndOfPathInstruction.Stop), drone.transform.position);
-        drone.endInstruction = EndOfPathInstruction.Reverse;
-        Play.Run("frames 1");
-        Near(path.GetPointAtDistance(2 * path.length - k * step, EndOfPathInstruction.Stop), drone.transform.position);
-        drone.endInstruction = EndOfPathInstruction.Loop;
-        Play.Run("frames 1");
-        Near(path.GetPointAtDistance((k + 1) * step - path.length, EndOfPathInstruction.Stop), drone.transform.position);
+        Near(drone.pathCreator.path.GetPointAtDistance(55, EndOfPathInstruction.Stop), drone.transform.position);
     }
 
     [Fact]

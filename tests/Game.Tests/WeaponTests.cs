@@ -60,8 +60,7 @@ public class WeaponTests
         Wheel(1);
         Place(0, 30);
         Play.Run("frames 2");
-        P.playerVis.playerAnim.SetTrigger("shoot");
-        Play.Run("frames 1");
+        Play.Run("tap Fire1");
         Assert.True(T("Crate").Health < 40);
         Assert.Contains(T("Crate"), GameObject.Find("Weapon_Bat").GetComponent<WickWeapon>().targets);
         Play.Run("hold Fire1", "frames 100", "release Fire1", "frames 2");
