@@ -16,8 +16,17 @@ public static partial class Assets
     static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
     /// <summary>Every name the scripts pass to AudioManager.Play or Stop; the looping ones play on.</summary>
-    static readonly string[] SoundNames = { "bat_fullCharge", "bat_holdCharge", "bat_lunge", "charSelect", "charSelectSwitch", "countdown", "destructible_dmg", "dialogbox_endSentence", "dialogbox_enter", "exppickup", "focus_off", "focus_on", "gameOver", "homerun", "hover_driftspin", "hover_groundGrind", "hover_jumpdash", "hover_strafe", "hover_thud", "hoverboardRustle", "hovergrind_disconnect", "hovergrind_init", "hovergrind_loop", "hovertoggle_off", "hovertoggle_on", "inspect", "kickSFX", "levelup", "melee_smallcharge", "melee_swipe", "menu_byebye", "playerHurt", "playerspawn", "punchSFX", "speedboost", "summonCollide", "summonSelect", "summonSelect02", "wepHeatshot", "wepMenu", "wepOverheat", "wepRecover", "wepSelect", "wep_pickup" };
-    static readonly string[] LoopNames = { "bat_holdCharge", "hover_groundGrind", "hoverboardRustle", "hovergrind_loop" };
+    static readonly string[] SoundNames =
+    {
+        "bat_fullCharge", "bat_holdCharge", "bat_lunge", "charSelect", "charSelectSwitch", "countdown",
+        "destructible_dmg", "dialogbox_endSentence", "dialogbox_enter", "exppickup", "focus_off", "focus_on",
+        "gameOver", "homerun", "hover_driftspin", "hover_groundGrind", "hover_jumpdash", "hover_strafe", "hover_thud",
+        "hoverboardRustle", "hovergrind_disconnect", "hovergrind_init", "hovergrind_loop", "hovertoggle_off",
+        "hovertoggle_on", "inspect", "kickSFX", "levelup", "melee_smallcharge", "melee_swipe", "menu_byebye",
+        "playerHurt", "playerspawn", "punchSFX", "speedboost", "summonCollide", "summonSelect", "summonSelect02",
+        "wepHeatshot", "wepMenu", "wepOverheat", "wepRecover", "wepSelect", "wep_pickup"
+    };
+    static readonly string[] LoopNames = { "bat_holdCharge", "hover_groundGrind", "hovergrind_loop" };
 
     public static void Build()
     {
@@ -84,7 +93,33 @@ public static partial class Assets
                 w.shootVelocity = new[] { new Vector3(0, 20, 0), new Vector3(0, 20, 0), new Vector3(0, 20, 0) };
             }),
         };
-        characters = new[] { Character("Suki", false), Character("Telrilin", false), Character("Nate", true) };
+        // Telrilin keeps the class's stats; Suki is quicker and frailer, Nate slower and tougher. On the board,
+        // speed settles near 17 m/s a point of MaxSpeed (drag 3), above the 80 a drift needs; a drift charges by
+        // DriftBoostRate less 0.5 a step, and its release pushes by 11.4 m/s a point of boost.
+        characters = new[]
+        {
+            Character("Suki", false, c =>
+            {
+                c.StartingHealth = c.MaxHealth = 80;
+                c.StartingArmor = 10;
+                c.RunSpeed = 52;
+                c.GroundOffset = 0.1f;
+                c.HoverOffset = 0.4f;
+                c.MaxSpeed = 8;
+                c.DriftBoostRate = 2;
+            }),
+            Character("Telrilin", false, c => { }),
+            Character("Nate", true, c =>
+            {
+                c.StartingHealth = c.MaxHealth = 120;
+                c.StartingArmor = 30;
+                c.RunSpeed = 40;
+                c.GroundOffset = 0.3f;
+                c.HoverOffset = 0.7f;
+                c.MaxSpeed = 6;
+                c.DriftBoostRate = 1.2f;
+            }),
+        };
         BuildPrefabs();
     }
 
@@ -124,7 +159,7 @@ public static partial class Assets
         return w;
     }
 
-    static CharacterInfo Character(string name, bool locked)
+    static CharacterInfo Character(string name, bool locked, System.Action<CharacterInfo> set)
     {
         var c = ScriptableObject.CreateInstance<CharacterInfo>();
         c.name = "CharacterInfo_" + name;
@@ -139,6 +174,12 @@ public static partial class Assets
         c.HoverInit = Clip("hoverInit_" + name);
         c.HoverDisable = Clip("hoverDisable_" + name);
         c.HoverSprint = Clip("hoverSprint_" + name);
+        c.GroundOffset = 0.2f;
+        c.HoverOffset = 0.5f;
+        c.MaxSpeed = 7;
+        c.DriftBoostMax = 40;
+        c.DriftBoostRate = 1.5f;
+        set(c);
         return c;
     }
 

@@ -98,7 +98,9 @@ public static class Host
         Player p = Player.current;
         if (p)
         {
-            o.WriteLine($"player: pos {p.transform.position} vel {p.playerRB.velocity} health {p.Health} armor {p.Armor} karma {p.currentKarma}/{p.maxKarma} notoriety {p.Notoriety} grounded {p.IsGrounded} hoverboard {p.EnableHBoard} onRail {p.OnRail} dead {p.isDead}");
+            o.WriteLine($"player: pos {p.transform.position} vel {p.playerRB.velocity} health {p.Health} armor {p.Armor} " +
+                $"karma {p.currentKarma}/{p.maxKarma} notoriety {p.Notoriety} grounded {p.IsGrounded} hoverboard {p.EnableHBoard} " +
+                $"onRail {p.OnRail} dead {p.isDead}");
             if (p.playerWep && p.playerWep.weapons.Count > 0)
             {
                 WeaponSpecs w = p.playerWep.weapons[p.playerWep.currentWeapon];

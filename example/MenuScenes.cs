@@ -100,7 +100,7 @@ public static partial class GameScenes
         cs.hoverskillStatBar = Ui<Image>("Stat_Hoverskill", canvas.transform).GetComponent<Image>();
         cs.statAnim = cs.movementStatBar.transform.parent.gameObject.AddComponent<Animator>();
         cs.camAnim = camAnim;
-        cs.maxCharacters = Assets.characters.Length - 1;
+        cs.maxCharacters = 1; // the last unlocked character (Nate is locked)
         cs.charSelectedSFX = new AudioClip[Assets.characters.Length];
         cs.charLogos = new Sprite[Assets.characters.Length];
         cs.charStats = new CharSelectStats[Assets.characters.Length];

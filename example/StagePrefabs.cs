@@ -21,7 +21,7 @@ public static partial class Assets
         blast.upwardsModifier = 2;
         blast.mode = ForceMode.VelocityChange;
 
-        bulletPrefab = Projectile("Bullet_Blaster", BulletInfo("BulletType_Blaster", b => { b.MinDamage = 5; b.MaxDamage = 10; b.sendsForce = true; b.Force = 5; b.UpwardsForce = 5; }));
+        bulletPrefab = Projectile("Bullet_Blaster", BulletInfo("BulletType_Blaster", b => { b.MinDamage = 5; b.MaxDamage = 10; b.sendsForce = true; b.Force = 5; b.UpwardsForce = 5; b.hasGravity = true; b.GravityScale = 2; b.BounceRate = 1; }));
         missilePrefab = Projectile("Missile_Seeker", BulletInfo("BulletType_Seeker", b => { b.MinDamage = 10; b.MaxDamage = 20; b.ExplodeOnImpact = true; b.Explosion = explosionPrefab; b.ProjectileLife = 3; }));
         HomingMissile homing = missilePrefab.AddComponent<HomingMissile>();
         homing.MaxVelocity = 120;

@@ -349,7 +349,7 @@ public static partial class GameScenes
         {
             i.Health = 40;
             i.damage = 10;
-            i.knockbackFlag = Player.KnockbackTypes.Stop;
+            i.knockbackFlag = Player.KnockbackTypes.Knockback;
             i.Notoriety = 1;
         }), true);
         GotchemBehavior g = t.gameObject.AddComponent<GotchemBehavior>();

@@ -1,7 +1,8 @@
 // The second stage (Scene_Track, no countdown): the shared stage part, then the hoverboard track ahead of the
 // spawn (pads, a grind rail built from waypoints, the end of the track), a node rail, a moving platform and a
-// kill pit to the left, a switch to the right, a damage field and the way gate with its portal behind, the
-// dialog beside the spawn, and the town to the right (TrackTown.cs).
+// kill pit to the left, a switch, a portal that resets the stage and, far off, a crate to drift into to the
+// right, a damage field and the way gate with its portal behind, the dialog beside the spawn, and the town to
+// the right (TrackTown.cs).
 using System.Collections.Generic;
 using PathCreation;
 using UnityEngine;
@@ -21,6 +22,8 @@ public static partial class GameScenes
         Platform(new Vector3(-15, 0, 10), new Vector3(-15, 0, 40));
         Drone(new[] { new Vector3(-60, 30, 0), new Vector3(-60, 30, 100), new Vector3(-120, 30, 100), new Vector3(-120, 30, 0) });
         Hazards();
+        TargetObject("DriftCrate", new Vector3(200, 2, -4), new Vector3(3, 3, 8), TargetInfo("DriftCrate", t => { t.Health = 60; t.hasGravity = false; t.recievesForce = false; }), false);
+        Volume("ResetPortal", new Vector3(20, 2, 20), new Vector3(6, 6, 2), true).gameObject.AddComponent<Portal>().ResetStage = true;
         EndOfTrack(new Vector3(0, 0, 200));
         WayGate(new Vector3(0, 2, -20), new Vector3(0, 2, -35));
         DialogSpot(new Vector3(12, 0, 8));

@@ -1,5 +1,5 @@
 // The track stage's town (citizens on waypoints, traffic, the cop fortress, a critter, a bin) and the
-// prefabs it uses (car, cop, speed burst), built once the first time the track is loaded.
+// prefabs it uses (car, cop, speed burst), built once at boot with the other prefabs.
 using System.Collections.Generic;
 using PathCreation;
 using UnityEngine;
@@ -12,13 +12,6 @@ public static partial class GameScenes
     {
         Citizen("Citizen", new Vector3(100, 2, 10), new[] { new Vector3(100, 2, 40), new Vector3(130, 2, 40), new Vector3(130, 2, 80) });
         Citizen("Citizen (1)", new Vector3(80, 2, 90), new[] { new Vector3(80, 2, 60), new Vector3(110, 2, 60) });
-        for (int i = 0; i < 3; i++)
-        {
-            var tree = new GameObject("PalmTree" + i);
-            tree.transform.position = new Vector3(70 + 25 * i, 4, 100);
-            tree.AddComponent<SpriteRenderer>().sprite = Assets.Sprite("sprite_palmtree");
-            tree.AddComponent<Billboard>();
-        }
 
         CarSpawner spawner = new GameObject("CarSpawner").AddComponent<CarSpawner>();
         spawner.transform.position = new Vector3(60, 1.5f, -20);

@@ -41,7 +41,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void GotchemChasesLungesWithSparksAndHurtsOnContact()
+    public void GotchemChasesLungesWithSparksAndHurtsOnContactThrowingThePlayerUpAndBack()
     {
         Enter();
         Place(30, 100);
@@ -49,6 +49,7 @@ public class EnemyTests
         Assert.True(T("Gotchem").transform.position.z < 113);
         Assert.True(Played("gotchem_charge") && Played("gotchem_lunge"));
         Assert.True(P.Health < 99);
+        Assert.True(P.transform.position.y > 50 && P.playerRB.velocity.z < 0);
     }
 
     [Fact]

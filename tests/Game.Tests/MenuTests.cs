@@ -75,7 +75,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void CharacterSelectBrowsesAndConfirmsIntoTheSetStage()
+    public void CharacterSelectBrowsesTheUnlockedAndConfirmsIntoTheSetStage()
     {
         Play.Boot();
         GameManager.instance.setStage = 1;
@@ -85,6 +85,9 @@ public class MenuTests
         Assert.Equal(0.6f, Scene("Stat_Movement").GetComponent<Image>().fillAmount, 3);
         Play.Run("frames 170");
         Assert.True(Scene("Canvas_CharSelect").activeSelf);
+        Play.Run("axis Horizontal 1", "frames 1", "axis Horizontal 0", "frames 60");
+        Assert.Equal(1, GameManager.instance.selectedCharacter);
+        Assert.False(Scene("RightArrow").activeSelf);
         Play.Run("axis Horizontal -1", "frames 1", "axis Horizontal 0", "frames 60");
         Assert.Equal(0, GameManager.instance.selectedCharacter);
         Assert.Equal(0.3f, Scene("Stat_Movement").GetComponent<Image>().fillAmount, 3);

@@ -66,6 +66,7 @@ public class StageTests
         Play.Run("axis Horizontal -1", "frames 1", "axis Horizontal 0", "frames 60", "tap Jump", "frames 220");
         Assert.Equal("---Player", P.transform.parent.name);
         Assert.Equal("Suki", P.charInf.CharacterName);
+        Assert.Equal((80, 10, 80), (P.Health, P.Armor, P.maxHealth));
         Assert.Equal("Model_Suki(Clone)", P.playerModel.name);
         Assert.Equal(P.transform, P.playerModel.transform.parent);
         Assert.Null(GameObject.Find("Info_playerstart"));
@@ -240,11 +241,12 @@ public class StageTests
     {
         Enter();
         Play.Run("hold Vertical", "frames 10", "release Vertical");
-        Assert.True(Played("footstep_Telrilin"));
+        Assert.True(Played("footstep_Telrilin") && Played("sfx_hoverboardRustle"));
         ObjectPool.PlaySound(Assets.Clip("half_second", 0.5f));
         GameObject player = ObjectPool.current.objectLists[0].Last(g => g.activeSelf);
         Play.Run("frames 31");
         Assert.False(player.activeSelf);
+        Assert.DoesNotContain(GameObject.Find("AudioManager").GetComponentsInChildren<AudioSource>(), s => s.clip && s.clip.name == "sfx_hoverboardRustle" && s.isPlaying);
         GameManager.instance.gameSessionStarted = true;
         Play.Run("frames 2");
         Assert.True(Played("music_session_1") && !Played("music_session_2"));

@@ -65,11 +65,24 @@ public class TrackTests
     }
 
     [Fact]
+    public void HeldDriftChargesABoostThatHurtsOnContactAndItsReleaseRamsAndBoosts()
+    {
+        Player p = Track();
+        Target crate = Find<Target>("DriftCrate");
+        Play.Run("tap \"Hoverboard Toggle\"", "frames 150", "hold Horizontal", "hold Jump");
+        Assert.True(Until(() => p.playerHov.DriftBoost > 28 && p.isSpinning, 150));
+        Assert.True(Until(() => crate.Health < 60, 30));
+        Play.Run("release Jump", "frames 10");
+        Assert.Equal("Ramburst (+5)", ScoreManager.current.comboNameText.text);
+        Assert.True(Played("sfx_speedboost") && p.playerRB.velocity.z > 100);
+    }
+
+    [Fact]
     public void GrindRailCarriesTheBoardAlongItsPathAndLaunchesItAtTheEnd()
     {
         Player p = Track();
         PathCreator rail = GameObject.Find("grindRail").GetComponentInChildren<PathCreator>();
-        Play.Run("tap \"Hoverboard Toggle\"", "hold Vertical");
+        Play.Run("tap \"Hoverboard Toggle\"", "frames 150", "hold Vertical");
         Assert.True(Until(() => p.OnRail && p.playerFol.SetPath == rail, 200));
         Assert.True(Until(() => Played("sfx_hovergrind_disconnect"), 200));
         Assert.True(Played("sfx_hovergrind_init"));
@@ -172,7 +185,7 @@ public class TrackTests
     }
 
     [Fact]
-    public void TheRideEndsAtTheFinishWhichResetsTheStage()
+    public void TheRideEndsAtTheFinishWhichResetsTheStageAsTheResetPortalDoes()
     {
         Player p = Track();
         GameObject win = GameObject.Find("Canvas_Win").transform.Find("WinGFX").gameObject;
@@ -181,6 +194,10 @@ public class TrackTests
         Assert.True(p.transform.position.z > 195);
         Play.Run("release Vertical");
         Assert.True(Until(() => Player.current != p, 200));
+        Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
+        p = Player.current;
+        Play.Run("frames 2", "tap Interact", "tap Cancel", "axis Horizontal 1", "axis Vertical 1");
+        Assert.True(Until(() => Player.current != p, 150));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
     }
 

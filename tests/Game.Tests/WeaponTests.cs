@@ -105,15 +105,17 @@ public class WeaponTests
     }
 
     [Fact]
-    public void PooledBulletDamagesATargetOnceAndGivesKarma()
+    public void PooledBulletDamagesATargetOnceGivesKarmaAndBlasterShotsFallAndBounce()
     {
         Enter();
         GameObject bullet = ObjectPool.Spawn("Bullet_Blaster", new Vector3(0, 2, 30), Quaternion.identity);
         bullet.GetComponent<Rigidbody>().AddForce(0, 0, 100, ForceMode.VelocityChange);
+        Rigidbody ball = ObjectPool.Spawn("Bullet_Blaster", new Vector3(20, 5, 0), Quaternion.identity).GetComponent<Rigidbody>();
         Play.Run("frames 30");
         Assert.InRange(T("Crate").Health, 31, 35);
         Assert.Equal(5, P.currentKarma);
         Assert.False(bullet.activeSelf);
+        Assert.True(ball.velocity.y > 5);
     }
 
     [Fact]
