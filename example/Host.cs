@@ -130,6 +130,9 @@ public static class Host
             o.WriteLine("  " + c.GetType().Name);
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 o.WriteLine("    " + f.Name + " = " + Show(f.GetValue(c)));
+            // The engine's own behaviours keep some settings in properties (a slider's value, a source's volume).
+            foreach (PropertyInfo p in c.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                if (c is Behaviour && !(c is MonoBehaviour) && p.SetMethod?.IsPublic == true) o.WriteLine("    " + p.Name + " = " + Show(p.GetValue(c)));
         }
     }
 

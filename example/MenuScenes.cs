@@ -64,7 +64,10 @@ public static partial class GameScenes
         Assets.SetField(ps, "masterMixer", Assets.mixer);
         Assets.SetField(ps, "MasterVolumeSlider", master);
         Assets.SetField(ps, "MusicVolumeSlider", music);
-        menu.AddComponent<MixLevels>().masterMixer = Assets.mixer;
+        MixLevels mix = menu.AddComponent<MixLevels>();
+        mix.masterMixer = Assets.mixer;
+        master.onValueChanged.AddListener(mix.SetSfxLvl);
+        music.onValueChanged.AddListener(mix.SetMusicLvl);
         ButtonFX fx = menu.AddComponent<ButtonFX>();
         fx.hoverFX = Assets.Clip("menu_hover", 0.2f);
         fx.clickFX = Assets.Clip("menu_click", 0.3f);
@@ -82,6 +85,7 @@ public static partial class GameScenes
         GameObject cam = new GameObject("HubCamera") { tag = "MainCamera" };
         cam.AddComponent<Camera>();
         Animator camAnim = cam.AddComponent<Animator>();
+        camAnim.AddState("CharSelectCam_Intro", 2.8f, "CharSelectCam_Idle");
         camAnim.Play("CharSelectCam_Intro");
         HubCameraSkip skip = cam.AddComponent<HubCameraSkip>();
 

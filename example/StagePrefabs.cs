@@ -173,16 +173,18 @@ public static partial class Assets
     /// <summary>
     /// A character's model: PlayerVisual over Base/Torso/Gun (Torso is turned 90 degrees as the armature
     /// rests; Gun faces back so its right is the aim), hover trail, face, renderers, and an Animator whose
-    /// events stand for the clips': the attacks' hit frame, the swing's end, the spin's swipe, footsteps.
+    /// events stand for the clips': the attacks' hit frame, the swing's end (the swing is what "shoot" plays
+    /// under ArmHold 2), the spin's swipe, a footstep each 0.4 s run loop.
     /// </summary>
     static GameObject CharacterModel(CharacterInfo c)
     {
         GameObject model = Make("Model_" + c.CharacterName);
         Animator anim = model.AddComponent<Animator>();
-        foreach (string attack in new[] { "shoot", "Punch01", "Punch02", "Kick" }) anim.AddEvent(attack, "AnimAttack");
-        anim.AddEvent("shoot", "StopSwing");
+        foreach (string attack in new[] { "Punch01", "Punch02", "Kick" }) anim.AddEvent(attack, "AnimAttack");
+        anim.AddEvent("shoot", "AnimAttack", integer: "ArmHold", value: 2);
+        anim.AddEvent("shoot", "StopSwing", integer: "ArmHold", value: 2);
         anim.AddEvent("isSpinning", "MeleeSwipe");
-        anim.AddEvent("isRunning", "PlayFootstep");
+        anim.AddEvent("isRunning", "PlayFootstep", length: 0.4f);
         PlayerVisual vis = model.AddComponent<PlayerVisual>();
         vis.playerAnim = anim;
         vis.charInf = c;

@@ -55,6 +55,7 @@ public static partial class GameScenes
         music.aSrc.playOnAwake = false;
         music.deathASRC = Assets.Make("DeathMusic", music.transform).AddComponent<AudioSource>();
         music.deathASRC.clip = Assets.Clip("music_death", 30);
+        music.deathASRC.loop = true;
         music.IntroTrack = Assets.Clip("music_intro", 20);
         music.sessionTracks = new[] { Assets.Clip("music_session_1", 3), Assets.Clip("music_session_2", 3) };
 

@@ -43,9 +43,7 @@ public class MenuTests
         Play.Boot();
         Play.Run("frames 2");
         Assert.False(Screen.fullScreen);
-        Play.Run("click MainMenuManager MainMenuManager.SelectFullScreen", "click MainMenuManager MixLevels.SetSfxLvl 0.1");
-        Scene("Slider_MasterVolume").GetComponent<Slider>().value = 0.1f;
-        Play.Run("frames 2");
+        Play.Run("click MainMenuManager MainMenuManager.SelectFullScreen", "click Slider_MasterVolume Slider.set_value 0.1", "frames 2");
         Assets.mixer.GetFloat("MasterVol", out float db);
         Assert.Equal(-20f, db, 3);
 
@@ -89,7 +87,7 @@ public class MenuTests
         Assert.Equal(0, GameManager.instance.selectedCharacter);
         Assert.Equal(0.3f, Scene("Stat_Movement").GetComponent<Image>().fillAmount, 3);
         Assert.Equal("logo_Suki", Scene("CharLogo").GetComponent<Image>().sprite.name);
-        Play.Run("tap Jump", "tap Jump", "frames 200");
+        Play.Run("tap Jump", "frames 200");
         Assert.Contains(AudioSource.log, c => c.clip == "charSelected_Suki" || c.clip == "charSelected_alt");
         Assert.Equal("Scene_SukiHub", SceneManager.GetActiveScene().name);
         Play.Run("frames 20");

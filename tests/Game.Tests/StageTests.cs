@@ -122,6 +122,7 @@ public class StageTests
         Assert.True(CharacterUI.current.GameOverFade.activeSelf && CameraFollowTELRILIN.current.loopAroundPlayer);
         Assert.False(P.playerModel.activeSelf);
         Assert.True(MusicManager.current.aSrc.volume < 1);
+        Assert.True(Played("music_death") && MusicManager.current.deathASRC.isPlaying && MusicManager.current.deathASRC.volume > 0);
     }
 
     [Fact]
@@ -239,8 +240,10 @@ public class StageTests
     public void SessionTracksPlayInTurnFootstepsSoundAndPooledPlayersReturn()
     {
         Enter();
-        Play.Run("hold Vertical", "frames 10", "release Vertical");
-        Assert.True(Played("footstep_Telrilin"));
+        Play.Run("hold Vertical", "frames 90", "release Vertical", "frames 90");
+        float[] steps = AudioSource.log.Where(c => c.clip == "footstep_Telrilin").Select(c => c.time).ToArray();
+        Assert.InRange(steps.Length, 3, 6);
+        Assert.All(steps.Zip(steps.Skip(1)), s => Assert.Equal(0.4f, s.Second - s.First, 2));
         ObjectPool.PlaySound(Assets.Clip("half_second", 0.5f));
         GameObject player = ObjectPool.current.objectLists[0].Last(g => g.activeSelf);
         Play.Run("frames 31");

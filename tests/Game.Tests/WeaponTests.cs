@@ -77,6 +77,7 @@ public class WeaponTests
         Place(0, 31);
         Play.Run("tap Fire1", "frames 3");
         Assert.Equal(0, P.playerFists.currentAttack);
+        Assert.Single(AudioSource.log, c => c.clip == "sfx_punchSFX");
         Play.Run("tap Fire1", "frames 3");
         Assert.Equal(1, P.playerFists.currentAttack);
         Play.Run("tap Fire1");

@@ -1,10 +1,21 @@
-// Stand-in for the Unity engine: scenes (build settings made in code by the host), Resources, UnityAction.
+// Stand-in for the Unity engine: scenes (build settings made in code by the host), Resources, UnityAction, UnityEvent.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
+    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    /// <summary>Its listeners are what the inspector wires to a UI event.</summary>
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+        internal void Invoke(T0 arg0) { foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0); }
+    }
 }
 
 namespace UnityEngine.SceneManagement

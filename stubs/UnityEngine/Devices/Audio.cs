@@ -26,6 +26,7 @@ namespace UnityEngine
     /// <summary>
     /// Plays clips in unscaled time: Play starts the source's clip (looping while loop is set), PlayOneShot
     /// starts a clip alongside it (never looping). isPlaying is true while any of them has not run its length.
+    /// With playOnAwake, a source plays its clip each time it is enabled (as it wakes, or its object activates).
     /// Every clip started is recorded in <see cref="log"/>, the stand-in's speakers.
     /// </summary>
     public class AudioSource : Behaviour, IEngineAdvance

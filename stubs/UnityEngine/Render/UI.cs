@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: namespace UnityEngine.UI (Graphic, Image, Text, Slider). Data only;
-// their objects hold a RectTransform.
+// Stand-in for the Unity engine: namespace UnityEngine.UI (Graphic, Image, Text, Slider). Data only, but a
+// slider raises onValueChanged; their objects hold a RectTransform.
 using System;
 
 namespace UnityEngine.UI
@@ -29,6 +29,19 @@ namespace UnityEngine.UI
 
     public class Slider : Behaviour
     {
-        public float value;
+        public UnityEngine.Events.UnityEvent<float> onValueChanged = new UnityEngine.Events.UnityEvent<float>();
+        private float valueField;
+
+        /// <summary>A change of value raises onValueChanged.</summary>
+        public float value
+        {
+            get { return valueField; }
+            set
+            {
+                if (value == valueField) return;
+                valueField = value;
+                onValueChanged.Invoke(value);
+            }
+        }
     }
 }
