@@ -23,8 +23,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() where T : class { return gameObjectField.GetComponentInChildren<T>(); }
         public T GetComponentInParent<T>() where T : class { return gameObjectField.GetComponentInParent<T>(); }
         public T[] GetComponentsInChildren<T>() where T : class { return gameObjectField.GetComponentsInChildren<T>(); }
-        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectField.SendMessage(methodName, value); }
+        public void SendMessage(string methodName) { gameObjectField.SendMessage(methodName, null); }
     }
 
     public class Behaviour : Component

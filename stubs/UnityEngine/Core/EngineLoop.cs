@@ -32,7 +32,6 @@ namespace UnityEngine
             frameCount++;
             Time.unscaledDeltaTime = frameTime;
             Time.unscaledTime += frameTime;
-            Time.realtimeSinceStartup += frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -230,14 +229,13 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        internal static float unscaledTime { get; set; }
+        internal static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
 
         internal static void ResetState()
         {
-            time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = 0f;
+            time = deltaTime = unscaledDeltaTime = unscaledTime = 0f;
             fixedDeltaTime = 0.02f;
             timeScale = 1f;
         }
@@ -249,7 +247,7 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(message); }
         public static void LogWarning(object message) { Write("Warning: " + message); }
-        public static void LogError(object message) { Write("Error: " + message); }
+        internal static void LogError(object message) { Write("Error: " + message); }
 
         private static void Write(string line)
         {

@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             if (NeedsRectTransform(type) && !(transformField is RectTransform)) transformField.BecomeRect();
             var c = (Component)Activator.CreateInstance(type, true);
@@ -126,9 +126,7 @@ namespace UnityEngine
             foreach (Transform child in transformField.children) child.gameObject.Collect(list, false);
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-
-        public void SendMessage(string methodName, object value)
+        internal void SendMessage(string methodName, object value)
         {
             if (!Message(methodName, value)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

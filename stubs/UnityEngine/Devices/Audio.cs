@@ -8,18 +8,13 @@ namespace UnityEngine
     /// <summary>A clip is only a name and a length in seconds.</summary>
     public class AudioClip : Object
     {
-        private int lengthSamples, clipChannels, clipFrequency;
+        internal float length;
 
         private AudioClip() { }
 
-        public float length { get { return clipFrequency > 0 ? (float)lengthSamples / clipFrequency : 0f; } }
-        public int samples { get { return lengthSamples; } }
-        public int channels { get { return clipChannels; } }
-        public int frequency { get { return clipFrequency; } }
-
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, lengthSamples = lengthSamples, clipChannels = channels, clipFrequency = frequency };
+            return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
         }
     }
 

@@ -6,8 +6,6 @@ namespace UnityEngine
         private const int FixedSeed = 12345;
         private static System.Random rng = new System.Random(FixedSeed);
 
-        public static void InitState(int seed) { rng = new System.Random(seed); }
-
         /// <summary>Back to the fixed seed, so that each run or test draws the same numbers.</summary>
         internal static void ResetState() { rng = new System.Random(FixedSeed); }
 

@@ -14,7 +14,7 @@ namespace UnityEngine
             get
             {
                 GetBox(out Vector3 min, out Vector3 max);
-                return new Bounds((min + max) * 0.5f, max - min);
+                return new Bounds { extents = (max - min) * 0.5f };
             }
         }
 
@@ -47,13 +47,12 @@ namespace UnityEngine
     /// <summary>Height along Y, never less than the diameter.</summary>
     public class CapsuleCollider : Collider
     {
-        public Vector3 center = Vector3.zero;
         public float radius = 0.5f;
         public float height = 2f;
 
         internal override void LocalBox(out Vector3 c, out Vector3 s)
         {
-            c = center;
+            c = Vector3.zero;
             s = new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f);
         }
     }

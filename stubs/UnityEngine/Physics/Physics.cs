@@ -24,7 +24,6 @@ namespace UnityEngine
             gravity = new Vector3(0f, -9.81f, 0f);
             ignored.Clear();
             pairs.Clear();
-            Physics2D.ignoredLayers.Clear();
         }
 
         // ---- Queries ----

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Rigidbody2D, CollisionDetectionMode2D and Physics2D, plain data (nothing is 2D here).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public enum CollisionDetectionMode2D { Discrete = 0, Continuous = 1 }
@@ -17,13 +15,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        /// <summary>Layer pairs told to ignore each other; kept, never used.</summary>
-        internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            var key = layer1 <= layer2 ? (layer1, layer2) : (layer2, layer1);
-            if (ignore) ignoredLayers.Add(key); else ignoredLayers.Remove(key);
-        }
+        /// <summary>Does nothing: nothing here is 2D.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
     }
 }

@@ -126,21 +126,15 @@ namespace UnityEngine
 
         private static void Send(Pair p, string message)
         {
-            SendSide(p.a, p.bodyA, p.b, p.bodyB, message, p.trigger);
-            SendSide(p.b, p.bodyB, p.a, p.bodyA, message, p.trigger);
+            SendSide(p.a, p.bodyA, p.b, message, p.trigger);
+            SendSide(p.b, p.bodyB, p.a, message, p.trigger);
         }
 
         /// <summary>To the collider's object, and to its body's object when that is another one (a parent).</summary>
-        private static void SendSide(Collider self, Rigidbody selfBody, Collider other, Rigidbody otherBody, string message, bool trigger)
+        private static void SendSide(Collider self, Rigidbody selfBody, Collider other, string message, bool trigger)
         {
             if (!self) return;
-            object arg = other;
-            if (!trigger)
-            {
-                Vector3 mine = selfBody ? selfBody.velocity : Vector3.zero;
-                Vector3 theirs = otherBody ? otherBody.velocity : Vector3.zero;
-                arg = new Collision { collider = other, rigidbody = otherBody ? otherBody : null, relativeVelocity = theirs - mine };
-            }
+            object arg = trigger ? other : new Collision { collider = other };
             Deliver(self.gameObject, message, arg);
             if (selfBody && !ReferenceEquals(selfBody.gameObject, self.gameObject)) Deliver(selfBody.gameObject, message, arg);
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
         internal List<float> floatValues = new List<float>();
         internal List<string> colorNames = new List<string>();
         internal List<Color> colorValues = new List<Color>();
-        internal List<string> keywords = new List<string>();
         internal Shader shaderField;
 
         public MaterialGlobalIlluminationFlags globalIlluminationFlags = MaterialGlobalIlluminationFlags.EmissiveIsBlack;
@@ -23,8 +22,6 @@ namespace UnityEngine
         private Material() { }
 
         public Material(Shader shader) { shaderField = shader; }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
         public void SetFloat(string propertyName, float value)
         {
@@ -42,8 +39,6 @@ namespace UnityEngine
         /// <summary>Shader properties are numbers: an int is kept as a float of the same name.</summary>
         public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
 
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
-
         public void SetColor(string propertyName, Color value)
         {
             int i = colorNames.IndexOf(propertyName);
@@ -57,11 +52,8 @@ namespace UnityEngine
             return i < 0 ? new Color(0f, 0f, 0f, 0f) : colorValues[i];
         }
 
-        public void EnableKeyword(string keyword) { if (!keywords.Contains(keyword)) keywords.Add(keyword); }
-
-        public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+        /// <summary>Does nothing: nothing reads a material's keywords.</summary>
+        public void EnableKeyword(string keyword) { }
     }
 
     public class Shader : Object

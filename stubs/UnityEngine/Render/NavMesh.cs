@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: namespace UnityEngine.AI. NavMeshAgent walks its object straight toward its
-// destination (there is no nav mesh); NavMeshObstacle is data.
+// destination (there is no nav mesh); NavMeshObstacle does nothing.
 using System;
 
 namespace UnityEngine.AI
@@ -12,11 +12,6 @@ namespace UnityEngine.AI
 
         [NonSerialized] private bool hasDestination;
         [NonSerialized] private Vector3 target;
-        [NonSerialized] private Vector3 currentVelocity;
-
-        public Vector3 destination { get { return hasDestination ? target : transform.position; } }
-        public Vector3 velocity { get { return currentVelocity; } }
-        public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, target) : 0f; } }
 
         /// <summary>Sets where to walk; only an active and enabled agent takes it.</summary>
         public bool SetDestination(Vector3 target)
@@ -34,26 +29,14 @@ namespace UnityEngine.AI
         /// <summary>Each frame: a step of speed × deltaTime straight toward the destination, ending on it.</summary>
         void IEngineAdvance.Advance()
         {
-            currentVelocity = Vector3.zero;
             if (!hasDestination || isStopped || Time.deltaTime <= 0f) return;
             Vector3 position = transform.position;
             Vector3 toTarget = target - position;
             float step = speed * Time.deltaTime;
             float distance = toTarget.magnitude;
-            if (distance <= step)
-            {
-                transform.position = target;
-                if (distance > 0f) currentVelocity = toTarget / Time.deltaTime;
-                return;
-            }
-            Vector3 move = toTarget / distance * step;
-            transform.position = position + move;
-            currentVelocity = move / Time.deltaTime;
+            transform.position = distance <= step ? target : position + toTarget / distance * step;
         }
     }
 
-    public class NavMeshObstacle : Behaviour
-    {
-        public bool carving;
-    }
+    public class NavMeshObstacle : Behaviour { }
 }

@@ -52,11 +52,10 @@ namespace UnityEngine
             if (GetComponent<ParticleSystemRenderer>() == null) gameObject.AddComponent<ParticleSystemRenderer>();
         }
 
-        public void Play() { Play(true); }
-
-        public void Play(bool withChildren)
+        /// <summary>Plays the system and those of its children; Stop likewise.</summary>
+        public void Play()
         {
-            foreach (ParticleSystem ps in Family(withChildren))
+            foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>())
             {
                 ps.Wake();
                 if (ps.playing) continue;
@@ -65,20 +64,13 @@ namespace UnityEngine
             }
         }
 
-        public void Stop() { Stop(true); }
-
-        public void Stop(bool withChildren)
+        public void Stop()
         {
-            foreach (ParticleSystem ps in Family(withChildren))
+            foreach (ParticleSystem ps in gameObject.GetComponentsInChildren<ParticleSystem>())
             {
                 ps.Wake();
                 ps.playing = false;
             }
-        }
-
-        private ParticleSystem[] Family(bool withChildren)
-        {
-            return withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>() : new[] { this };
         }
 
         /// <summary>When its object is first seen active, or active again after being inactive, the system
@@ -105,9 +97,9 @@ namespace UnityEngine
         /// <summary>A value of a module; only the constant form is used.</summary>
         public struct MinMaxCurve
         {
-            public float constant;
+            internal float constant;
 
-            public MinMaxCurve(float constant) { this.constant = constant; }
+            internal MinMaxCurve(float constant) { this.constant = constant; }
 
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
         }
@@ -120,7 +112,6 @@ namespace UnityEngine
             public float duration { get { return system.duration; } set { system.duration = value; } }
             public bool loop { get { return system.loop; } set { system.loop = value; } }
             public bool playOnAwake { get { return system.playOnAwake; } set { system.playOnAwake = value; } }
-            public MinMaxCurve startLifetime { get { return system.startLifetime; } set { system.startLifetime = value; } }
             public MinMaxCurve startSpeed { get { return system.startSpeed; } set { system.startSpeed = value; } }
             public MinMaxCurve startSize { get { return system.startSize; } set { system.startSize = value; } }
             public MinMaxCurve startRotation { get { return system.startRotation; } set { system.startRotation = value; } }

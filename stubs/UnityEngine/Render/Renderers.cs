@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the renderers (Renderer, MeshRenderer, SpriteRenderer, LineRenderer,
 // TrailRenderer, ParticleSystemRenderer), MeshFilter and TextMesh. They are data: nothing is drawn.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -55,14 +54,9 @@ namespace UnityEngine
         public float startWidth = 1f;
         public float endWidth = 1f;
         public int numCapVertices;
-        [NonSerialized] private readonly List<Vector3> points = new List<Vector3>();
 
-        /// <summary>Appends a point to the trail; points are kept (they do not fade after time).</summary>
-        public void AddPosition(Vector3 position) { points.Add(position); }
-
-        public int positionCount { get { return points.Count; } }
-
-        public Vector3 GetPosition(int index) { return points[index]; }
+        /// <summary>Does nothing: nothing reads a trail's points.</summary>
+        public void AddPosition(Vector3 position) { }
     }
 
     public class MeshFilter : Component
@@ -77,6 +71,5 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }
