@@ -123,6 +123,7 @@ public class StageTests
         Assert.True(CharacterUI.current.GameOverFade.activeSelf && CameraFollowTELRILIN.current.loopAroundPlayer);
         Assert.False(P.playerModel.activeSelf);
         Assert.True(MusicManager.current.aSrc.volume < 1);
+        Assert.True(Played("music_death") && MusicManager.current.deathASRC.isPlaying && MusicManager.current.deathASRC.volume > 0);
     }
 
     [Fact]
@@ -237,12 +238,14 @@ public class StageTests
     }
 
     [Fact]
-    public void SessionTracksPlayInTurnAndFootstepsSoundOnce()
+    public void SessionTracksPlayInTurnAndFootstepsSoundAtTheRunClipsRate()
     {
         Enter();
-        Play.Run("hold Vertical", "frames 10", "release Vertical");
-        Assert.True(Played("footstep_Telrilin") && Played("sfx_hoverboardRustle"));
-        Play.Run("frames 31");
+        Play.Run("hold Vertical", "frames 90", "release Vertical", "frames 90");
+        float[] steps = AudioSource.log.Where(c => c.clip == "footstep_Telrilin").Select(c => c.time).ToArray();
+        Assert.InRange(steps.Length, 3, 6);
+        Assert.All(steps.Zip(steps.Skip(1)), s => Assert.Equal(0.4f, s.Second - s.First, 2));
+        Assert.True(Played("sfx_hoverboardRustle"));
         Assert.DoesNotContain(GameObject.Find("AudioManager").GetComponentsInChildren<AudioSource>(), s => s.clip && s.clip.name == "sfx_hoverboardRustle" && s.isPlaying);
         GameManager.instance.gameSessionStarted = true;
         Play.Run("frames 2");
