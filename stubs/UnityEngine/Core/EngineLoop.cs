@@ -25,8 +25,6 @@ namespace UnityEngine
             public float due, rate;
         }
 
-        public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
-
         public static void Frame()
         {
             frameCount++;
