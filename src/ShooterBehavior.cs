@@ -157,8 +157,9 @@ public class ShooterBehavior : MonoBehaviour
         }
         else
         {
-            // Losing detection cancels the burst, leaving isShooting set.
+            // Losing detection cancels the burst; the next sighting starts a new one.
             StopAllCoroutines();
+            isShooting = false;
         }
 
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static StageTests;
@@ -29,7 +30,7 @@ public class EnemyTests
     }
 
     [Fact]
-    public void ShooterSpotsThePlayerAndFiresBursts()
+    public void ShooterSpotsThePlayerAndFiresBurstsAgainAfterLosingSight()
     {
         Enter();
         Place(-30, 75);
@@ -38,6 +39,13 @@ public class EnemyTests
         Assert.True(shooter.targetMov.detectedPlayer);
         Assert.True(Played("sighted_Shooter") && Played("shooter_fire"));
         Assert.True(P.Armor < 15);
+        Place(-30, -60);
+        Play.Run("frames 60");
+        Assert.False(shooter.targetMov.detectedPlayer);
+        int shots = AudioSource.log.Count(c => c.clip == "shooter_fire");
+        Place(-30, 75);
+        Play.Run("frames 180");
+        Assert.True(AudioSource.log.Count(c => c.clip == "shooter_fire") > shots);
     }
 
     [Fact]
