@@ -254,7 +254,7 @@ public class DialogManager : MonoBehaviour
         isDialogEnabled = false;
 
         //Stop any Coroutines
-        StopCoroutine("TypeSentence");
+        StopAllCoroutines();
         StopCoroutine("Buffer");
         StopCoroutine("VoxSpeech");
         voxEnabled = true;

@@ -390,4 +390,12 @@ public class TrackTests
         Play.Run("frames 3", "tap Interact", "tap Interact");
         Assert.Equal("Welcome to the track.", dm.dialogtext.text);
     }
+
+    [Fact]
+    public void CancelEndsTheDialogMidSentenceWithItsTextEmpty()
+    {
+        Track();
+        Play.Run("frames 30");
+        Assert.Equal("", Object.FindObjectOfType<DialogManager>().dialogtext.text);
+    }
 }
