@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// On player contact, turns off hoverboard control, sends Finnish, shows the win graphic and resets
+/// On player contact, turns off hoverboard control, finishes the timer, shows the win graphic and resets
 /// the stage 3 s later.
 /// </summary>
 public class EndOfTrack : MonoBehaviour
@@ -13,8 +13,8 @@ public class EndOfTrack : MonoBehaviour
         if (other.CompareTag("Player"))
         {
             other.GetComponent<PlayerHoverBoard>().enabled = false;
-            // SendMessage reaches every script on the player object with a Finnish method.
-            other.SendMessage("Finnish");
+            // The stage's timer stops and turns red.
+            Timer.current.Finnish();
 
             GameManager gameMan = FindObjectOfType<GameManager>();
 

@@ -172,14 +172,17 @@ public class TrackTests
     }
 
     [Fact]
-    public void TheRideEndsAtTheFinishWhichResetsTheStage()
+    public void TheRideEndsAtTheFinishWhichStopsTheTimerAndResetsTheStage()
     {
         Player p = Track();
         GameObject win = GameObject.Find("Canvas_Win").transform.Find("WinGFX").gameObject;
         Play.Run("tap \"Hoverboard Toggle\"", "hold Vertical");
         Assert.True(Until(() => win.activeSelf, 400));
         Assert.True(p.transform.position.z > 195);
-        Play.Run("release Vertical");
+        float t = Timer.current.t;
+        Play.Run("release Vertical", "frames 30");
+        Assert.Equal(t, Timer.current.t);
+        Assert.Equal(Color.red, Timer.current.timerText.color);
         Assert.True(Until(() => Player.current != p, 200));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
     }
