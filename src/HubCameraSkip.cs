@@ -15,6 +15,7 @@ public class HubCameraSkip : MonoBehaviour
             if (Input.GetButtonDown("Jump"))
             {
                 GetComponent<Animator>().SetTrigger("skip");
+                target.StopCoroutine("InitCanvas");
                 target.charSelectCanvas.SetActive(true);
                 target.charSelectActive = true;
                 target.m_hQueue = false;

@@ -97,15 +97,18 @@ public class MenuTests
     }
 
     [Fact]
-    public void JumpDuringTheHubIntroShowsTheSelectionWithoutConfirming()
+    public void JumpDuringTheHubIntroShowsTheSelectionWithoutConfirmingAndTheConfirmedCharacterSpawns()
     {
         Play.Boot();
+        GameManager.instance.setStage = 1;
         SceneManager.LoadScene("Scene_SukiHub");
         Play.Run("frames 2", "tap Jump", "frames 2");
         Assert.True(Scene("Canvas_CharSelect").activeSelf);
         Assert.DoesNotContain(AudioSource.log, c => c.clip == "sfx_charSelect");
-        Play.Run("tap Jump", "frames 2");
+        Play.Run("frames 30", "tap Jump", "frames 2");
         Assert.Contains(AudioSource.log, c => c.clip == "sfx_charSelect");
+        Play.Run("axis Horizontal -1", "frames 260");
+        Assert.Equal("Telrilin", Player.current.charInf.CharacterName);
     }
 
     [Fact]
