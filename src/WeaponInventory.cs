@@ -165,6 +165,7 @@ public class WeaponInventory : MonoBehaviour
             if (playerWep.isWeaponActive == false && toSelect != weapon)
             {
                 playerWep.WeaponSwitch(toSelect);
+                isSwitching = false;
             }
             wepInvEnabled = false;
         }

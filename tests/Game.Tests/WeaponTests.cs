@@ -51,6 +51,7 @@ public class WeaponTests
         Assert.True(GameObject.Find("Weapon_Bat").activeSelf && P.playerMeleeWep.enabled);
         Assert.Equal("icon_Bat", CharacterUI.current.WeaponIcoSprite.name);
         Assert.Equal(2, P.playerVis.playerAnim.GetInteger("ArmHold"));
+        Assert.Single(AudioSource.log, c => c.clip == "equip_Bat");
     }
 
     [Fact]
