@@ -99,8 +99,8 @@ public class PlayerMovement : MonoBehaviour
 
             if (strafeJumpInput >= 2 || strafeJumpInput <= -2)
                 {
-                // The sideways push scales with the count, so ±2 gives 18000 in that direction.
-                playerRB.AddRelativeForce(9000 * strafeJumpInput, 0, 0, ForceMode.VelocityChange);
+                // The sideways push scales with the count, so ±2 gives an 18000 impulse in that direction.
+                playerRB.AddRelativeForce(9000 * strafeJumpInput, 0, 0, ForceMode.Impulse);
                 playerRB.velocity = new Vector3(playerRB.velocity.x, charInf.ftJumpStrength, playerRB.velocity.z);
                 StopCoroutine("StrafeJumpTimer");
                 ObjectPool.PlaySound(charInf.jumpSFX[Random.Range(0, charInf.jumpSFX.Length)], 0.4f);

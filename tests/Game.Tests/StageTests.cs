@@ -89,7 +89,7 @@ public class StageTests
     }
 
     [Fact]
-    public void PlayerRunsSprintsJumpsAndLands()
+    public void PlayerRunsSprintsJumpsLandsAndStrafeJumps()
     {
         Enter();
         Play.Run("hold Vertical", "frames 40");
@@ -103,6 +103,8 @@ public class StageTests
         Play.Run("release Jump", "frames 90");
         Assert.True(P.IsGrounded);
         Assert.Equal(2, P.transform.position.y, 1);
+        Play.Run("tap Horizontal", "tap Horizontal", "frames 60");
+        Assert.InRange(P.transform.position.x, 20, 95);
     }
 
     [Fact]
