@@ -30,7 +30,7 @@ public static partial class Assets
         stages = new[]
         {
             new StageInfo { name = "StageInfo_Plaza", StageName = "Plaza", StageIcon = Sprite("icon_plaza"), StageLogo = Sprite("logo_plaza"), isCountDown = true, stageTime = 60, KarmaNeeded = 100 },
-            new StageInfo { name = "StageInfo_Track", StageName = "Track", StageIcon = Sprite("icon_track"), StageLogo = Sprite("logo_track"), KarmaNeeded = 50 },
+            new StageInfo { name = "StageInfo_Track", StageName = "Track", StageIcon = Sprite("icon_track"), StageLogo = Sprite("logo_track"), KarmaNeeded = 50, FallReset = -30 },
         };
         weapons = new[]
         {

@@ -61,6 +61,9 @@ public class StageManager : MonoBehaviour
         //Set Karma
         playerInf.maxKarma = StageInf.KarmaNeeded;
         KarmaNeeded = StageInf.KarmaNeeded;
+
+        //Set Fall Reset
+        GameManager.instance.FallResetDistance = StageInf.FallReset;
     }
 
     void Update()

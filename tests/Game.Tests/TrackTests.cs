@@ -188,6 +188,16 @@ public class TrackTests
     }
 
     [Fact]
+    public void AFallOffTheTrackResetsTheStageAtTheTracksOwnDepth()
+    {
+        Player p = Track();
+        p.transform.position = new Vector3(-320, 2, 0);
+        Assert.True(Until(() => p.transform.position.y < -20, 120));
+        Assert.Same(p, Player.current);
+        Assert.True(Until(() => Player.current != p, 60));
+    }
+
+    [Fact]
     public void CitizenWalksItsWaypointsToTheLast()
     {
         Track();
