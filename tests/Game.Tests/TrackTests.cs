@@ -185,20 +185,33 @@ public class TrackTests
     }
 
     [Fact]
-    public void TheRideEndsAtTheFinishWhichResetsTheStageAsTheResetPortalDoes()
+    public void TheRideEndsAtTheFinishWhichStopsTheTimerAndResetsTheStageAsTheResetPortalDoes()
     {
         Player p = Track();
         GameObject win = GameObject.Find("Canvas_Win").transform.Find("WinGFX").gameObject;
         Play.Run("tap \"Hoverboard Toggle\"", "hold Vertical");
         Assert.True(Until(() => win.activeSelf, 400));
         Assert.True(p.transform.position.z > 195);
-        Play.Run("release Vertical");
+        float t = Timer.current.t;
+        Play.Run("release Vertical", "frames 30");
+        Assert.Equal(t, Timer.current.t);
+        Assert.Equal(Color.red, Timer.current.timerText.color);
         Assert.True(Until(() => Player.current != p, 200));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
         p = Player.current;
         Play.Run("frames 2", "tap Interact", "tap Cancel", "axis Horizontal 1", "axis Vertical 1");
         Assert.True(Until(() => Player.current != p, 150));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void AFallOffTheTrackResetsTheStageAtTheTracksOwnDepth()
+    {
+        Player p = Track();
+        p.transform.position = new Vector3(-320, 2, 0);
+        Assert.True(Until(() => p.transform.position.y < -20, 120));
+        Assert.Same(p, Player.current);
+        Assert.True(Until(() => Player.current != p, 60));
     }
 
     [Fact]
@@ -394,5 +407,13 @@ public class TrackTests
         // The press that closed the shop (and began the dialog) counts as the first.
         Play.Run("frames 3", "tap Interact", "tap Interact");
         Assert.Equal("Welcome to the track.", dm.dialogtext.text);
+    }
+
+    [Fact]
+    public void CancelEndsTheDialogMidSentenceWithItsTextEmpty()
+    {
+        Track();
+        Play.Run("frames 30");
+        Assert.Equal("", Object.FindObjectOfType<DialogManager>().dialogtext.text);
     }
 }
