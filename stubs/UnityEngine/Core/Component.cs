@@ -43,6 +43,9 @@ namespace UnityEngine
         }
 
         public bool isActiveAndEnabled { get { return enabledField && gameObject.activeInHierarchy; } }
+
+        /// <summary>Called when the behaviour becomes enabled and active, where a script gets OnEnable.</summary>
+        internal virtual void OnEnabled() { }
     }
 
     /// <summary>Per-frame hook for the stand-in's own components (audio, animators, particles, nav agents).</summary>

@@ -84,7 +84,7 @@ namespace UnityEngine
                 {
                     b.enabledState = want;
                     if (b is MonoBehaviour m) m.CallMessage(want ? "OnEnable" : "OnDisable", null);
-                    else if (want && b is AudioSource a && a.playOnAwake) a.Play();
+                    else if (want) b.OnEnabled();
                 }
             }
             if (deep)

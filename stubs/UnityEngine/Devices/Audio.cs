@@ -53,6 +53,8 @@ namespace UnityEngine
         [NonSerialized] private bool paused;
         [NonSerialized] private int lastActiveFrame;
 
+        internal override void OnEnabled() { if (playOnAwake) Play(); }
+
         /// <summary>Changing the clip stops the clip that Play started.</summary>
         public AudioClip clip
         {
