@@ -203,7 +203,7 @@ public static partial class GameScenes
         inv.wepInvCanvas = Ui<Canvas>("Canvas_WeaponInventory", inv.transform);
         for (int i = 0; i < 5; i++)
         {
-            double a = (72 * i + 18) * System.Math.PI / 180;
+            double a = (72 * i - 18) * System.Math.PI / 180;
             inv.wepRing[i] = Img("Ring" + i, inv.wepInvCanvas.transform);
             inv.wepSlots[i] = Img("Slot" + i, inv.wepRing[i].transform);
             inv.wepRing[i].transform.localPosition = new Vector3((float)System.Math.Cos(a), (float)System.Math.Sin(a), 0) * 100;
@@ -363,6 +363,7 @@ public static partial class GameScenes
         g.sparkSFX = g.gotchemSparks.gameObject.AddComponent<AudioSource>();
         g.sparkSFX.clip = Assets.Clip("gotchem_sparks", 1f);
         g.sparkSFX.loop = true;
+        g.sparkSFX.playOnAwake = false;
     }
 
     static void Turret(Vector3 pos)
@@ -378,7 +379,7 @@ public static partial class GameScenes
         t.targetSpin.rotY = 2;
         TurretBehavior b = t.gameObject.AddComponent<TurretBehavior>();
         b.turretBarrel = Assets.Make("Barrel", t.TargetModel.transform, new Vector3(0, 2, 0)).transform;
-        b.gunEnd = Assets.Make("gunEnd", b.turretBarrel, new Vector3(0, 0, 3.5f)).transform;
+        b.gunEnd = Assets.Make("gunEnd", b.turretBarrel, new Vector3(-3.5f, 0, 0)).transform;
         b.projectile = Assets.enemyBoltPrefab;
         b.lockonReticle = Assets.Make("LockonReticle", t.transform);
         b.turretAnim = t.targetAnim;

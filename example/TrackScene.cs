@@ -159,12 +159,12 @@ public static partial class GameScenes
     }
 
     /// <summary>
-    /// The finish line, tall enough for a launched player; its win graphic waits hidden. Behind it a wall
+    /// The finish line, tall and deep enough for a launched player; its win graphic waits hidden. Behind it a wall
     /// thick enough to catch a player boosted off a rail before the ground ends.
     /// </summary>
     static void EndOfTrack(Vector3 pos)
     {
-        EndOfTrack end = Volume("EndOfTrack", pos + new Vector3(0, 50, 0), new Vector3(80, 100, 4), true).gameObject.AddComponent<EndOfTrack>();
+        EndOfTrack end = Volume("EndOfTrack", pos + new Vector3(0, 50, 18), new Vector3(80, 100, 40), true).gameObject.AddComponent<EndOfTrack>();
         Transform canvas = new GameObject("Canvas_Win").AddComponent<Canvas>().transform;
         end.WinGFX = Ui<Image>("WinGFX", canvas);
         end.WinGFX.SetActive(false);

@@ -115,6 +115,8 @@ public class CharacterSelection : MonoBehaviour
 
                     m_lock = true;
 
+                    return;
+
                 }
 
             }
@@ -258,7 +260,7 @@ public class CharacterSelection : MonoBehaviour
 
         SetChar();
 
-        charSelectActive = true;
+        charSelectActive = !m_lock;
     }
 
     void SetChar()

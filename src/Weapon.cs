@@ -175,7 +175,7 @@ public class Weapon : MonoBehaviour
         for (int i = 0; i < weapons.Count; i++) {
             if(weapons[i].energy > 0 && i != currentWeapon) {
                 weapons[i].energy -= weapons[i].weaponInf.energyCooldown[weapons[i].WeaponLvl-1];
-            }else if(weapons[i].energy < 0) {
+            }else if(weapons[i].energy <= 0) {
                 weapons[i].energy = 0;
 
                 if(weapons[i].isOverheating) {

@@ -85,15 +85,17 @@ public class MenuTests
         Play.Run("axis Horizontal 1", "frames 1", "axis Horizontal 0", "frames 60");
         Assert.Equal(1, GameManager.instance.selectedCharacter);
         Assert.False(Scene("RightArrow").activeSelf);
-        Play.Run("axis Horizontal -1", "frames 1", "axis Horizontal 0", "frames 60");
+        Play.Run("axis Horizontal -1", "tap Jump", "axis Horizontal 0", "frames 60");
         Assert.Equal(0, GameManager.instance.selectedCharacter);
         Assert.Equal(0.3f, Scene("Stat_Movement").GetComponent<Image>().fillAmount, 3);
         Assert.Equal("logo_Suki", Scene("CharLogo").GetComponent<Image>().sprite.name);
-        Play.Run("tap Jump", "frames 200");
+        Assert.False(Scene("RightArrow").activeSelf);
+        Play.Run("axis Horizontal 1", "frames 1", "axis Horizontal 0", "frames 140");
         Assert.Contains(AudioSource.log, c => c.clip == "charSelected_Suki" || c.clip == "charSelected_alt");
         Assert.Equal("Scene_SukiHub", SceneManager.GetActiveScene().name);
         Play.Run("frames 20");
         Assert.Equal("Scene_Plaza", SceneManager.GetActiveScene().name);
+        Assert.Equal("Suki", Player.current.charInf.CharacterName);
     }
 
     [Fact]
