@@ -49,12 +49,13 @@ public class Bullet : MonoBehaviour
             if (!Targets.Contains(collision.gameObject))
             {
                 Targets.Add(collision.gameObject);
-                SendDamage();
+                SendDamage(collision.gameObject);
             }
         }
 
-        // Hits on the player's own colliders are ignored for destroy-on-any-impact.
-        if (bulletInf.DestroyOnAnyImpact && !collision.gameObject.CompareTag("Player"))
+        // Hits on the player's own colliders are ignored for destroy-on-any-impact, as are hits
+        // after SendDamage has already removed the bullet.
+        if (bulletInf.DestroyOnAnyImpact && gameObject.activeSelf && !collision.gameObject.CompareTag("Player"))
         {
             if (bulletInf.ExplodeOnImpact)
             {
@@ -74,11 +75,11 @@ public class Bullet : MonoBehaviour
             if (!Targets.Contains(other.gameObject))
             {
                 Targets.Add(other.gameObject);
-                SendDamage();
+                SendDamage(other.gameObject);
             }
         }
 
-        if (bulletInf.DestroyOnAnyImpact && !other.gameObject.CompareTag("Player"))
+        if (bulletInf.DestroyOnAnyImpact && gameObject.activeSelf && !other.gameObject.CompareTag("Player"))
         {
             if (bulletInf.ExplodeOnImpact)
             {
@@ -92,37 +93,31 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Goes over every target hit so far. Experience is chosen by health before this hit is
+    /// Hits the target just added to Targets. Experience is chosen by health before this hit is
     /// applied: hurt experience at 1 or more, death experience otherwise.
     /// </summary>
-    private void SendDamage()
+    private void SendDamage(GameObject target)
     {
-        foreach (GameObject target in Targets)
+        if(target != null)
         {
-            if(target != null)
+            var enemy = target.GetComponentInParent<Target>();
+            if(enemy.Health >= 1)
             {
-                var enemy = target.GetComponentInParent<Target>();
-                if(enemy.Health >= 1)
-                {
-                    playerWep.GainExp(enemy.hurtExperience);
-                } else
-                {
-                    playerWep.GainExp(enemy.deathExperience);
-                }
-                playerInf.GainKarma(enemy.Karma);
-                playerInf.GainNotoriety(enemy.Notoriety);
-
-                if (bulletInf.sendsForce)
-                {
-                    enemy.RecieveForce(bulletInf.Force);
-                    enemy.RecieveUpwardsForce(bulletInf.UpwardsForce);
-                }
-                // Random.Range with ints excludes the max, so the default 2 to 5 gives 2, 3 or 4.
-                enemy.RecieveDamage(Random.Range(bulletInf.MinDamage, bulletInf.MaxDamage), true);
+                playerWep.GainExp(enemy.hurtExperience);
             } else
             {
-                continue;
+                playerWep.GainExp(enemy.deathExperience);
             }
+            playerInf.GainKarma(enemy.Karma);
+            playerInf.GainNotoriety(enemy.Notoriety);
+
+            if (bulletInf.sendsForce)
+            {
+                enemy.RecieveForce(bulletInf.Force);
+                enemy.RecieveUpwardsForce(bulletInf.UpwardsForce);
+            }
+            // Random.Range with ints excludes the max, so the default 2 to 5 gives 2, 3 or 4.
+            enemy.RecieveDamage(Random.Range(bulletInf.MinDamage, bulletInf.MaxDamage), true);
         }
 
         if (bulletInf.ExplodeOnImpact)
@@ -130,7 +125,8 @@ public class Bullet : MonoBehaviour
             Explode();
         }
 
-        if (bulletInf.DestroyOnImpact)
+        // Explode may already have removed the bullet.
+        if (bulletInf.DestroyOnImpact && gameObject.activeSelf)
         {
             Remove();
         }
@@ -170,14 +166,14 @@ public class Bullet : MonoBehaviour
 
             if (IsGrounded == false)
             {
-                bulletRB.AddRelativeForce(gravityForce, ForceMode.Acceleration);
+                bulletRB.AddForce(gravityForce, ForceMode.Acceleration);
             }
             else
             {
-                if(bulletInf.BounceRate > 0f)
+                if(bulletInf.BounceRate > 0f && bulletRB.velocity.y < 0f)
                 {
-                    // While grounded, vertical velocity is flipped and scaled by BounceRate. For
-                    // example, -10 with 0.5 becomes +5.
+                    // While grounded and falling, vertical velocity is flipped and scaled by
+                    // BounceRate. For example, -10 with 0.5 becomes +5.
                     bulletRB.velocity = new Vector3(bulletRB.velocity.x, bulletRB.velocity.y * -bulletInf.BounceRate, bulletRB.velocity.z);
                 }
             }

@@ -53,6 +53,7 @@ public class Weapon : MonoBehaviour
     public bool switchBuffer;
 
     float expShareHolder;
+    bool addingExp;
 
     [Header("Player Info")]
     public PlayerVisual playerVis; 
@@ -261,9 +262,10 @@ public class Weapon : MonoBehaviour
         }
 
         currentWeapon = Switch;
-        // Restores the saved heat of the incoming weapon. The outgoing weapon's heat was already
-        // saved by WeaponHeat.
+        // Restores the saved heat and overheat flag of the incoming weapon. The outgoing weapon's
+        // heat was already saved by WeaponHeat.
         currentEnergy = weapons[currentWeapon].energy;
+        isOverheating = weapons[currentWeapon].isOverheating;
 
 
         if(weapons[currentWeapon].isOverheating) {
@@ -338,10 +340,9 @@ public class Weapon : MonoBehaviour
             }
         }
 
-        // This starts a new coroutine every frame while any experience is pending. Each one moves
-        // 1 point at once, so pending experience drains at about one point per frame, not one per
-        // 0.28 s.
-        if(expShareHolder > 0) {
+        // Pending experience moves one point per 0.28 s: a new AddExp starts only once the last
+        // one has waited.
+        if(expShareHolder > 0 && !addingExp) {
             StartCoroutine("AddExp");
         }
 
@@ -359,9 +360,13 @@ public class Weapon : MonoBehaviour
 
 
     IEnumerator AddExp() {
-        weapons[currentWeapon].WeaponExp += 1;
-        expShareHolder -= 1;
+        addingExp = true;
+        // A fraction left pending moves whole, so the pending value never goes negative.
+        float gain = expShareHolder < 1 ? expShareHolder : 1;
+        weapons[currentWeapon].WeaponExp += gain;
+        expShareHolder -= gain;
         yield return new WaitForSeconds(0.28f);
+        addingExp = false;
     }
 
 
@@ -381,12 +386,10 @@ public class Weapon : MonoBehaviour
         FireRate = weapons[currentWeapon].weaponInf.FireRate[currentWeaponLvl-1];
 
         if(!isWeaponActive && !isOverheating) {
-            if(Input.GetButton("Fire1")) {
-                // Only automatic weapons set a cooldown; other weapons fire on every held frame
-                // unless something else sets nextFire.
-                if(autoRepeat) {
-                    nextFire = Time.time + FireRate;
-                } 
+            // Automatic weapons fire while the button is held, others once a press; both wait
+            // FireRate before the next shot.
+            if(autoRepeat ? Input.GetButton("Fire1") : Input.GetButtonDown("Fire1")) {
+                nextFire = Time.time + FireRate;
 
                 Shoot();
             }
@@ -477,7 +480,9 @@ public class Weapon : MonoBehaviour
         float UpwardsForce = weapons[currentWeapon].weaponInf.RayCastUpwardsForce[currentWeaponLvl-1];
 
         void PerformHit(RaycastHit hit) {
-            ObjectPool.Spawn(weaponHitEffect, hit.point, Quaternion.LookRotation(hit.normal));
+            if(hit.collider != null) {
+                ObjectPool.Spawn(weaponHitEffect, hit.point, Quaternion.LookRotation(hit.normal));
+            }
             Vector3 target = gunEnd.position + ((hit.collider != null && hit.collider.gameObject != playerInf.gameObject) ? (gunEnd.right * hit.distance) : (gunEnd.right * Range));
 
             if(weapons[currentWeapon].weaponInf.displayLineRenderer) {
@@ -517,8 +522,8 @@ public class Weapon : MonoBehaviour
         if(isPiercing) {
             hits = Physics.SphereCastAll(gunEnd.position, Width, gunEnd.right, Range);  
         }else {
-            // A single cast that misses leaves a default hit with no collider. It still spawns the
-            // hit effect at the origin, and the beam draws at full Range.
+            // A single cast that misses leaves a default hit with no collider. It spawns no hit
+            // effect, and the beam draws at full Range.
             hits = new RaycastHit[1];
             Physics.SphereCast(gunEnd.position, Width, gunEnd.right, out hits[0], Range);
         }

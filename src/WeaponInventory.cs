@@ -82,8 +82,12 @@ public class WeaponInventory : MonoBehaviour
 		int weapon = playerWep.currentWeapon;
 
         if (GameManager.instance.UsingJoyPad)
-            m_angle = Mathf.Atan2(Input.GetAxisRaw("Joy_LStick Vertical"), Input.GetAxisRaw("Joy_LStick Horizontal")) 
-            * 57.2957795f + 18.0f;
+        {
+            // A centred stick keeps the current choice.
+            if (Input.GetAxisRaw("Joy_LStick Vertical") != 0.0f || Input.GetAxisRaw("Joy_LStick Horizontal") != 0.0f)
+                m_angle = Mathf.Atan2(Input.GetAxisRaw("Joy_LStick Vertical"), Input.GetAxisRaw("Joy_LStick Horizontal")) 
+                * 57.2957795f + 18.0f;
+        }
         else
             m_angleSmoothing = m_angleSmoothing 
             + (new Vector2(Input.GetAxis("WepInv_MouseX"), Input.GetAxis("WepInv_MouseY")) - m_angleSmoothing) * 0.2f;
