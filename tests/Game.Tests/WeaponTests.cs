@@ -20,6 +20,8 @@ public class WeaponTests
         Wheel(0);
         Play.Run("frames 240");
         Assert.False(blaster.isOverheating);
+        Play.Run("hold Fire1", "frames 2", "release Fire1", "frames 30");
+        Assert.True(Played("shoot_Fists_1"));
         Assert.NotEqual(WeaponInventory.current.overheatedSlot, WeaponInventory.current.wepSlots[1].color);
         Wheel(1);
         blaster.WeaponExp = 30;
@@ -41,6 +43,8 @@ public class WeaponTests
         Play.Run("tap Fire1");
         Assert.True(T("Crate").Health <= 35);
         Assert.Equal(37, P.playerWep.lineRend.GetPosition(1).z, 0);
+        Play.Run("hold Fire1", "frames 10");
+        Assert.Single(AudioSource.log, c => c.clip == "shoot_Railgun_1");
     }
 
     [Fact]
@@ -58,6 +62,10 @@ public class WeaponTests
         Assert.Equal("icon_Bat", CharacterUI.current.WeaponIcoSprite.name);
         Assert.Equal(2, P.playerVis.playerAnim.GetInteger("ArmHold"));
         Assert.Single(AudioSource.log, c => c.clip == "equip_Bat");
+        Play.Run("axis WepInv_MouseX 0", "axis WepInv_MouseY 0", "frames 10", "tap F1", "hold WeaponSwitch", "axis \"Joy_LStick Horizontal\" 1", "frames 20", "release WeaponSwitch", "frames 10");
+        Assert.Equal(0, P.playerWep.currentWeapon);
+        Play.Run("hold WeaponSwitch", "axis \"Joy_LStick Horizontal\" 0.31", "axis \"Joy_LStick Vertical\" 0.95", "frames 20", "axis \"Joy_LStick Horizontal\" 0", "axis \"Joy_LStick Vertical\" 0", "frames 5", "release WeaponSwitch", "frames 10");
+        Assert.Equal(1, P.playerWep.currentWeapon);
     }
 
     [Fact]
@@ -123,6 +131,22 @@ public class WeaponTests
         Assert.Equal(5, P.currentKarma);
         Assert.False(bullet.activeSelf);
         Assert.True(ball.velocity.y > 5);
+        Rigidbody low = ObjectPool.Spawn("Bullet_Blaster", new Vector3(25, 2, 0), Quaternion.identity).GetComponent<Rigidbody>();
+        low.AddForce(0, -2, 0, ForceMode.VelocityChange);
+        Rigidbody tilted = ObjectPool.Spawn("Bullet_Blaster", new Vector3(-40, 20, 0), Quaternion.Euler(-45, 0, 0)).GetComponent<Rigidbody>();
+        BulletType info = tilted.GetComponent<Bullet>().bulletInf;
+        info.DestroyOnImpact = false;
+        T("Crate (1)").transform.position = new Vector3(0, 2, 50);
+        ObjectPool.Spawn("Bullet_Blaster", new Vector3(0, 2, 30), Quaternion.identity).GetComponent<Rigidbody>().AddForce(0, 0, 100, ForceMode.VelocityChange);
+        Play.Run("frames 30");
+        Assert.Equal(15, P.currentKarma);
+        Assert.True(tilted.velocity.y < -5 && System.Math.Abs(tilted.velocity.z) < 0.1f);
+        Assert.True(low.transform.position.y > 2.4f);
+        info.ExplodeOnImpact = info.DestroyOnImpact = info.DestroyOnAnyImpact = true;
+        info.Explosion = Assets.explosionPrefab;
+        ObjectPool.Spawn("Bullet_Blaster", new Vector3(0, 2, 30), Quaternion.identity).GetComponent<Rigidbody>().AddForce(0, 0, 100, ForceMode.VelocityChange);
+        Play.Run("frames 10");
+        Assert.Single(ObjectPool.current.objectLists[3], g => g.activeSelf);
     }
 
     [Fact]
