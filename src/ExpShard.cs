@@ -36,8 +36,8 @@ public class ExpShard : MonoBehaviour
 	{
 		if (ShardVelocity < MaxVelocity)
 		{
-			// The speed gain is per frame, not per second, so it depends on frame rate.
-			ShardVelocity += VelocityRate;
+			// VelocityRate is the gain per sixtieth of a second, so it does not depend on frame rate.
+			ShardVelocity += VelocityRate * 60f * Time.deltaTime;
 		}
 		m_velocity = transform.forward * ShardVelocity * Time.deltaTime;
 		transform.position += m_velocity;

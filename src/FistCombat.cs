@@ -84,11 +84,11 @@ public class FistCombat : MonoBehaviour
                 isAttacking = true;
             }
 
-            // A later press inside the window moves to the next attack and restarts the window
-            // from zero.
+            // A later press inside the window moves to the next attack, after the kick back to the
+            // first punch, and restarts the window from zero.
             if (currentTime > 0 && isAttacking == true && currentAttack < 3)
             {
-                currentAttack++;
+                currentAttack = (currentAttack + 1) % 3;
                 currentTime = 0;
                 StopAllCoroutines();
                 StartCoroutine("AttackTimer", attackTimer);
@@ -151,9 +151,8 @@ public class FistCombat : MonoBehaviour
         float force = playerWep.weapons[playerWep.currentWeapon].weaponInf.RayCastForce[currentAttack];
         float upForce = playerWep.weapons[playerWep.currentWeapon].weaponInf.RayCastUpwardsForce[currentAttack];
         bool forceEnabled = playerWep.weapons[playerWep.currentWeapon].weaponInf.sendsForce;
-        // Sweeps forward from a point 3 units along local z of the player's local position, not
-        // along its facing.
-        hits = Physics.SphereCastAll(new Vector3(playerInf.transform.localPosition.x, playerInf.transform.localPosition.y, playerInf.transform.localPosition.z + 3), width, playerInf.transform.forward, range);
+        // Sweeps forward from a point 3 units ahead of the player along its facing.
+        hits = Physics.SphereCastAll(playerInf.transform.position + playerInf.transform.forward * 3, width, playerInf.transform.forward, range);
 
         foreach (RaycastHit hit in hits)
         {

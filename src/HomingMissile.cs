@@ -35,9 +35,9 @@ public class HomingMissile : MonoBehaviour
     {
         if (RocketVelocity < MaxVelocity)
         {
-            // Grows per frame while velocity is set each physics step, so the ramp depends on
-            // frame rate.
-            RocketVelocity += VelocityRate;
+            // VelocityRate is the gain per sixtieth of a second, so the ramp takes the same time at
+            // any frame rate.
+            RocketVelocity += VelocityRate * 60f * Time.deltaTime;
         }
     }
 

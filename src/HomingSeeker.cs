@@ -156,10 +156,6 @@ public class HomingSeeker : MonoBehaviour
                 // along gunEnd.right.
                 linerend.SetPosition(1, new Vector3(hit.distance, 0, 0));
             }
-            else
-            {
-                linerend.SetPosition(1, new Vector3(RayCastRange, 0, 0));
-            }
 
             if (hit.collider.gameObject.CompareTag("target"))
             {
@@ -213,6 +209,10 @@ public class HomingSeeker : MonoBehaviour
                     }
                 }
             }
+        }
+        else
+        {
+            linerend.SetPosition(1, new Vector3(RayCastRange, 0, 0));
         }
     }
 

@@ -147,9 +147,8 @@ public class MeleeWeapon : MonoBehaviour
             }
 
             if(spinSwingInit && playerInf.airTime > 0.8f) {
-                // transform.rotation.x and .y are quaternion components, not Euler angles; only
-                // the random roll of ±25 degrees is meaningful here.
-                playerVis.transform.rotation = Quaternion.Euler(transform.rotation.x,transform.rotation.y,Random.Range(-25, 25));
+                // Keeps the player's pitch and yaw and adds a random roll of ±25 degrees.
+                playerVis.transform.rotation = Quaternion.Euler(transform.eulerAngles.x,transform.eulerAngles.y,Random.Range(-25, 25));
                 isSpinSwinging = true;
                 AudioManager.instance.Play("hover_driftspin");
                 charUI.BoostVisual();
@@ -212,9 +211,8 @@ public class MeleeWeapon : MonoBehaviour
         float UpwardsForce = playerWep.weapons[playerWep.currentWeapon].weaponInf.RayCastUpwardsForce[playerWep.currentWeaponLvl-1];
         bool sendsForce = playerWep.weapons[playerWep.currentWeapon].weaponInf.sendsForce;
 
-        // The cast starts 3 units along world Z from the player's local position, not along its
-        // forward axis, and it sweeps forward.
-        RaycastHit[] hits = Physics.SphereCastAll(new Vector3(playerInf.transform.localPosition.x, playerInf.transform.localPosition.y, playerInf.transform.localPosition.z+(3)), Width, playerInf.transform.forward, Range);
+        // The cast starts 3 units ahead of the player along its forward axis, and it sweeps forward.
+        RaycastHit[] hits = Physics.SphereCastAll(playerInf.transform.position + playerInf.transform.forward * 3, Width, playerInf.transform.forward, Range);
         foreach (RaycastHit hit in hits) {
             if(hit.collider.CompareTag("target")) {
                 var thit = hit.collider.GetComponentInParent<Target>();

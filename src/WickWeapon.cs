@@ -110,7 +110,7 @@ public class WickWeapon : MonoBehaviour
                         {
                             // Draws the trail from this mark back toward the previous target, 15
                             // units above it to match the effect height.
-                            var target2 = targets[i - 1].transform;
+                            var target2 = curses[i - 1].parent;
                             if (target2 != null)
                             {
                                 t.AddPosition(target2.position + new Vector3(0, 15, 0));
@@ -141,10 +141,9 @@ public class WickWeapon : MonoBehaviour
         // Once the countdown ends, every mark and target is dropped at once.
         foreach (Transform curse in curses)
         {
-            // curse.gameObject is read before the null check, so a destroyed entry fails here.
-            GameObject t = curse.gameObject;
+            // A mark already destroyed with its target is skipped.
             if (curse != null)
-                Destroy(t);
+                Destroy(curse.gameObject);
         }
         curses.Clear();
         targets.Clear();

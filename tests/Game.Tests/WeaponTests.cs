@@ -74,6 +74,10 @@ public class WeaponTests
         Assert.True(Played("sfx_bat_fullCharge"));
         Play.Run("tap Fire1");
         Assert.True(Played("sfx_homerun") && Played("curseHit_1"));
+        Place(12, 65);
+        P.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Play.Run("frames 2", "tap Fire1");
+        Assert.True(T("Crate (1)").Health < 40);
     }
 
     [Fact]
@@ -91,6 +95,10 @@ public class WeaponTests
         Assert.True(T("Crate").Health < 40);
         Play.Run("frames 60", "tap Fire1");
         Assert.Equal(0, P.playerFists.currentAttack);
+        Place(12, 63);
+        P.transform.rotation = Quaternion.Euler(0, 180, 0);
+        Play.Run("frames 60", "tap Fire1", "frames 3");
+        Assert.True(T("Crate (1)").Health < 40);
     }
 
     [Fact]
