@@ -115,7 +115,8 @@ public class ShooterBehavior : MonoBehaviour
                 }
                 targetMov.detectedPlayer = false;
 
-                targetAnim.SetBool("isRunning", false);
+                if (targetAnim)
+                    targetAnim.SetBool("isRunning", false);
             }
         }
         else
@@ -128,7 +129,7 @@ public class ShooterBehavior : MonoBehaviour
             Quaternion lookRot = Quaternion.LookRotation(targetDir);
 
 
-            if (targetRB.velocity.magnitude > 5)
+            if (targetRB.velocity.magnitude > 5 && targetAnim)
             {
                 targetAnim.SetBool("isRunning", true);
             }
@@ -168,7 +169,8 @@ public class ShooterBehavior : MonoBehaviour
     {
         if (target.Health <= 0)
         {
-            targetAnim.SetBool("isDead", true);
+            if (targetAnim)
+                targetAnim.SetBool("isDead", true);
             return;
         }
         //handles various AI Behaviors

@@ -150,7 +150,7 @@ public class Target : MonoBehaviour
         if (!IsGrounded)
         {
             // Applied only in the air, so grounded targets do not keep gaining downward speed.
-            targetRB.AddRelativeForce(GravityVector, ForceMode.Acceleration);
+            targetRB.AddForce(GravityVector, ForceMode.Acceleration);
         }
     }
     /// <summary>

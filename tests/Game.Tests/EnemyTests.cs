@@ -46,6 +46,10 @@ public class EnemyTests
         Place(-30, 75);
         Play.Run("frames 180");
         Assert.True(AudioSource.log.Count(c => c.clip == "shooter_fire") > shots);
+        Target bare = Object.Instantiate(T("Shooter"), new Vector3(-30, 2, 200), Quaternion.identity);
+        bare.targetAnim = null;
+        Play.Run("frames 30");
+        Assert.False(bare.GetComponent<ShooterBehavior>().targetMov.detectedPlayer);
     }
 
     [Fact]

@@ -134,6 +134,7 @@ public class TrackTests
     public void KillTriggerRemovesTheCrateFallingIntoIt()
     {
         Track();
+        GameObject.Find("DroppedCrate").transform.rotation = Quaternion.Euler(0, 0, 90);
         Assert.True(Until(() => !GameObject.Find("DroppedCrate"), 120));
     }
 
