@@ -61,6 +61,9 @@ public class GotchemBehavior : MonoBehaviour
 		if (playerInf.isDead)
 		{
 			StopAllCoroutines();
+			isLunging = false;
+			sparkSFX.Stop();
+			gotchemSparks.Stop();
 			targetAnim.SetTrigger("isCheering");
 			transform.rotation = Quaternion.LookRotation(look.normalized);
 		}

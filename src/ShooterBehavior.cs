@@ -263,7 +263,7 @@ public class ShooterBehavior : MonoBehaviour
             // Applies the field, not the parameter; both hold the same value when started from
             // FixedUpdate.
             targetRB.AddRelativeForce(strafeVelocity, 0f, 0f, ForceMode.VelocityChange);
-            strafeCountDown -= 0.01f;
+            strafeCountDown -= Time.deltaTime;
         }
 
     }

@@ -46,9 +46,8 @@ public class WanderAI : MonoBehaviour
 
     IEnumerator Wander()
     {
-        // Uses raw quaternion components as Euler degrees, so these values stay near zero.
-        Quaternion TargetRot = Quaternion.Euler(TargetModel.rotation.x, TargetModel.rotation.y, TargetModel.rotation.z);
-        Vector3 RotRandomizer = new Vector3(TargetModel.rotation.x, Random.Range(0f, 360f), TargetModel.rotation.z);
+        Quaternion TargetRot = Quaternion.Euler(TargetModel.eulerAngles.x, TargetModel.eulerAngles.y, TargetModel.eulerAngles.z);
+        Vector3 RotRandomizer = new Vector3(TargetModel.eulerAngles.x, Random.Range(0f, 360f), TargetModel.eulerAngles.z);
         int move = Random.Range(1, 3);
         int rotateWait = Random.Range(1, 4);
         // Range(1, 2) only ever returns 1, so this branch always runs.
@@ -57,6 +56,7 @@ public class WanderAI : MonoBehaviour
         int walkTime = Random.Range(1, 5);
 
         isWandering = true;
+        TimeCount = 0;
 
         yield return new WaitForSeconds(walkWait);
         isWalking = true;
@@ -66,8 +66,8 @@ public class WanderAI : MonoBehaviour
         if (rotate == 1)
         {
             Quaternion ang = Quaternion.Euler(RotRandomizer);
-            // Applied once with TimeCount, which only grows across cycles, so later turns land on
-            // TargetRot.
+            // Applied once with TimeCount, which restarts each cycle, so each turn takes the random
+            // heading.
             TargetModel.rotation = Quaternion.Slerp(ang, TargetRot, TimeCount);
             TimeCount = TimeCount + Time.deltaTime;
 

@@ -315,6 +315,13 @@ public class TrackTests
         Play.Run("frames 400");
         Assert.True(Vector3.Distance(new Vector3(27, 1, -27), critter.position) > 1);
         Assert.Equal(1, critter.position.y, 1);
+        Transform model = critter.GetComponent<Target>().TargetModel.transform;
+        EngineLoop.frameTime = 1;
+        Play.Run("frames 30");
+        Vector3 heading = model.forward;
+        Play.Run("frames 20");
+        EngineLoop.frameTime = 1f / 60;
+        Assert.True(Vector3.Distance(heading, model.forward) > 0.05f);
     }
 
     [Fact]
