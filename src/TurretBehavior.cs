@@ -73,7 +73,9 @@ public class TurretBehavior : MonoBehaviour
 
         if (playerInf.isDead)
         {
-            StopAllCoroutines();
+            // A sleep timer already running is left to finish, so the turret still goes to sleep.
+            if (!isDisabling)
+                StopAllCoroutines();
             ResetTurret();
             return;
         }
@@ -140,7 +142,9 @@ public class TurretBehavior : MonoBehaviour
         isLockedOn = false;
         isShooting = false;
         rotObj.enabled = true;
-        // Ends the repeating fire started by ShootEm.
+        // Ends a charge still running and the repeating fire started by ShootEm.
+        StopCoroutine("ShootEm");
+        turretAnim.SetBool("isCharging", false);
         CancelInvoke("ShootProj");
 
         // isDisabling is true only after a sleep timer has started, so the search loop plays while
