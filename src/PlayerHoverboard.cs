@@ -161,6 +161,7 @@ public class PlayerHoverBoard : MonoBehaviour
                     camShake.Shake(0.5f, 0.95f);
                     StopCoroutine("ChargeAttack");     
                     isCharging = false;
+                    break;
                 }
             }
         }

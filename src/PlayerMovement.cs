@@ -233,8 +233,8 @@ public class PlayerMovement : MonoBehaviour
 
             else
             {
-                    // This stops every coroutine on this component, StrafeJumpTimer included.
-                    StopAllCoroutines();
+                    // This stops only this routine, so a running StrafeJumpTimer still clears the tap count.
+                    StopCoroutine("JumpAccel");
             }
 
             currentJumpAccelTime -= 1;

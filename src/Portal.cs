@@ -17,12 +17,13 @@ public class Portal : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        // Reset runs for any collider each frame, not only the player, until endStage is set.
+        // Only the player starts either ending, and endStage makes it start once.
         if (!endStage)
         {
-            if (ResetStage)
+            if (ResetStage && other.CompareTag("Player"))
             {
                 GameManager.instance.ResetStage();
+                endStage = true;
             }
             if (StopTimeScale)
             {
@@ -34,7 +35,7 @@ public class Portal : MonoBehaviour
                     }
                     CharacterUI.current.PortalSwirl.SetTrigger("enable");
                     StartCoroutine("PortEm", other.transform);
-                    // Set only in the player branch, so the stage-end sequence starts once.
+                    // Set in the player branch, so the stage-end sequence starts once.
                     endStage = true;
 
                 }

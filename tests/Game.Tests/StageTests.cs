@@ -104,6 +104,8 @@ public class StageTests
         Play.Run("release Jump", "frames 90");
         Assert.True(P.IsGrounded);
         Assert.Equal(2, P.transform.position.y, 1);
+        Play.Run("tap Horizontal", "tap Jump", "frames 90", "tap Horizontal", "frames 30");
+        Assert.InRange(P.transform.position.x, 0, 5);
         Play.Run("tap Horizontal", "tap Horizontal", "frames 60");
         Assert.InRange(P.transform.position.x, 20, 95);
     }

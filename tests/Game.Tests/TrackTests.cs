@@ -69,12 +69,14 @@ public class TrackTests
     {
         Player p = Track();
         Target crate = Find<Target>("DriftCrate");
+        Target second = Object.Instantiate(crate, crate.transform.position + Vector3.forward * 20, Quaternion.identity);
         Play.Run("tap \"Hoverboard Toggle\"", "frames 150", "hold Horizontal", "hold Jump");
         Assert.True(Until(() => p.playerHov.DriftBoost > 28 && p.isSpinning, 150));
         Assert.True(Until(() => crate.Health < 60, 30));
         Play.Run("release Jump", "frames 10");
         Assert.Equal("Ramburst (+5)", ScoreManager.current.comboNameText.text);
         Assert.True(Played("sfx_speedboost") && p.playerRB.velocity.z > 100);
+        Assert.Equal(60, second.Health);
     }
 
     [Fact]
@@ -199,6 +201,11 @@ public class TrackTests
         Assert.True(Until(() => Player.current != p, 200));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
         p = Player.current;
+        GameObject box = GameObject.Find("DroppedCrate");
+        box.transform.position = GameObject.Find("ResetPortal").transform.position;
+        Play.Run("frames 10");
+        Assert.Same(p, Player.current);
+        Object.Destroy(box);
         Play.Run("frames 2", "tap Interact", "tap Cancel", "axis Horizontal 1", "axis Vertical 1");
         Assert.True(Until(() => Player.current != p, 150));
         Assert.Equal("Scene_Track", SceneManager.GetActiveScene().name);
