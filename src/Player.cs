@@ -43,6 +43,7 @@ public class Player : MonoBehaviour
     [HideInInspector]public bool isDrifting;
     [HideInInspector]public bool isSpinning;
     public bool canSwitch = true;
+    bool isSwitchBuffered;
     private GameObject HoverboardTrail;
 
     [Header("Player Weaponry")]
@@ -273,7 +274,7 @@ public class Player : MonoBehaviour
         // Boolean for toggle
 
 
-        canSwitch = !isDrifting && 
+        canSwitch = !isSwitchBuffered && !isDrifting && 
             !isSpinning &&
             !playerHov.isGroundGrinding &&
             !(Input.GetButton("Crouch") && !IsGrounded);
@@ -342,8 +343,10 @@ public class Player : MonoBehaviour
         // Sets isWeaponActive to true for the buffer, which the summary above describes as
         // suppressing weapons.
         playerWep.isWeaponActive = true;
+        isSwitchBuffered = true;
         yield return new WaitForSeconds(0.5f);
         playerWep.isWeaponActive = false;
+        isSwitchBuffered = false;
         canSwitch = true;
     }
 

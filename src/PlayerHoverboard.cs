@@ -479,9 +479,6 @@ public class PlayerHoverBoard : MonoBehaviour
             playerRB.AddRelativeForce(accel * horiz, 0, 0, ForceMode.VelocityChange);
         }    
         
-        if (accel < 0)
-            accel = 0;
-
         // accel falls by AccelerationRate per step with no input and climbs toward MaxSpeed
         // otherwise, then is clamped to 0..MaxSpeed.
         if (accel > 0 && vert == 0 && horiz == 0)
@@ -489,6 +486,9 @@ public class PlayerHoverBoard : MonoBehaviour
 
         else if (accel < charInf.MaxSpeed)
             accel += charInf.AccelerationRate;
+
+        if (accel < 0)
+            accel = 0;
 
         if (accel > charInf.MaxSpeed)
             accel = charInf.MaxSpeed;

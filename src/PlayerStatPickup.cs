@@ -41,11 +41,11 @@ public class PlayerStatPickup : MonoBehaviour
             {
                 ObjectPool.PlaySound(pickupSFX,2.5f);
                 
-                // Health is only added while below max, but the addition itself isn't capped, so
-                // 90/100 plus 25 gives 115.
+                // Health is only added while below max, and the addition is capped, so 90/100 plus
+                // 25 gives 100.
                 if (playerInf.Health < playerInf.maxHealth)
                 {
-                    playerInf.Health += health;
+                    playerInf.Health = Mathf.Min(playerInf.Health + health, playerInf.maxHealth);
                 }
                 playerInf.Armor += armor;
 
@@ -57,9 +57,9 @@ public class PlayerStatPickup : MonoBehaviour
 
                 if (armor != 0)
                     go.GetComponent<TextMesh>().text = "ARMOR + " + armor.ToString();
-                // Runs after the armor text, so a pickup granting both shows only the health line.
+                // Runs after the armor text, so a pickup granting both shows the health line under it.
                 if (health != 0)
-                    go.GetComponent<TextMesh>().text = "HEALTH + " + health.ToString();
+                    go.GetComponent<TextMesh>().text = (armor != 0 ? go.GetComponent<TextMesh>().text + "\n" : "") + "HEALTH + " + health.ToString();
 
                 Destroy(go, 2);
                 // isRespawning stops a second timer from being queued while one is pending.
