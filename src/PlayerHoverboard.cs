@@ -507,7 +507,7 @@ public class PlayerHoverBoard : MonoBehaviour
 
     /// <summary>
     /// Drifting needs speed above 80 plus jump, a direction and ground held for TimeBeforeDrift.
-    /// Losing speed cancels the pending start.
+    /// Losing speed or letting go of jump, the direction or the ground cancels the pending start.
     /// </summary>
     void HoverDrift()
     {
@@ -517,6 +517,8 @@ public class PlayerHoverBoard : MonoBehaviour
             {
                 if (Jump != 0 && horiz != 0 && playerInf.IsGrounded)                
                     StartCoroutine("DriftPrep");
+                else
+                    StopCoroutine("DriftPrep");
             }
             else
                 StopCoroutine("DriftPrep");
