@@ -161,6 +161,7 @@ public class PlayerHoverBoard : MonoBehaviour
                     camShake.Shake(0.5f, 0.95f);
                     StopCoroutine("ChargeAttack");     
                     isCharging = false;
+                    break;
                 }
             }
         }
@@ -478,9 +479,6 @@ public class PlayerHoverBoard : MonoBehaviour
             playerRB.AddRelativeForce(accel * horiz, 0, 0, ForceMode.VelocityChange);
         }    
         
-        if (accel < 0)
-            accel = 0;
-
         // accel falls by AccelerationRate per step with no input and climbs toward MaxSpeed
         // otherwise, then is clamped to 0..MaxSpeed.
         if (accel > 0 && vert == 0 && horiz == 0)
@@ -488,6 +486,9 @@ public class PlayerHoverBoard : MonoBehaviour
 
         else if (accel < charInf.MaxSpeed)
             accel += charInf.AccelerationRate;
+
+        if (accel < 0)
+            accel = 0;
 
         if (accel > charInf.MaxSpeed)
             accel = charInf.MaxSpeed;
@@ -506,7 +507,7 @@ public class PlayerHoverBoard : MonoBehaviour
 
     /// <summary>
     /// Drifting needs speed above 80 plus jump, a direction and ground held for TimeBeforeDrift.
-    /// Losing speed cancels the pending start.
+    /// Losing speed or letting go of jump, the direction or the ground cancels the pending start.
     /// </summary>
     void HoverDrift()
     {
@@ -516,6 +517,8 @@ public class PlayerHoverBoard : MonoBehaviour
             {
                 if (Jump != 0 && horiz != 0 && playerInf.IsGrounded)                
                     StartCoroutine("DriftPrep");
+                else
+                    StopCoroutine("DriftPrep");
             }
             else
                 StopCoroutine("DriftPrep");
