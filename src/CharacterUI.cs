@@ -402,6 +402,11 @@ public class CharacterUI : MonoBehaviour
 
     public void UIShake(float velocity, GameObject UIElement)
 {
+        // Puts the element shaken last back in place, so a jittered position is never read as
+        // the origin.
+        if (Interface != null)
+            Interface.GetComponent<RectTransform>().anchoredPosition = m_UIOrigin;
+
     Interface = UIElement;
 
     m_UIOrigin = Interface.GetComponent<RectTransform>().anchoredPosition;

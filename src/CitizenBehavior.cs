@@ -176,6 +176,12 @@ public class CitizenBehavior : MonoBehaviour
 				Quaternion rotDir = Quaternion.LookRotation(new Vector3(lookDir.x, 0, lookDir.z));
 				transform.rotation = Quaternion.Slerp(transform.rotation, rotDir, Time.deltaTime * 22f);
 			}
+			else
+			{
+				agent.isStopped = false; //Resume agent
+				agent.speed = 55f; //Walk speed
+				agent.angularSpeed = 2000;
+			}
 		}
 		else
 		{

@@ -40,8 +40,9 @@ public class MusicManager : MonoBehaviour
     
     public void IntroMusic()
     {
-        aSrc.PlayOneShot (IntroTrack, Volume);
+        aSrc.clip = IntroTrack;
         aSrc.loop = true;
+        aSrc.Play();
     }
 
     void Update()

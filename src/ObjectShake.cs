@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Jitters position (and, unless isCamera, rotation) around the pose captured when Shake is called;
-/// AlwaysShake re-captures and restarts the shake every frame.
+/// AlwaysShake restarts the shake every frame around the pose captured when it began.
 /// </summary>
 public class ObjectShake : MonoBehaviour
 {
@@ -47,8 +47,8 @@ public class ObjectShake : MonoBehaviour
         }
         if(AlwaysShake)
         {
-            // Calling Shake each frame re-captures the current pose as origin, so the shaken
-            // offset becomes the new centre.
+            // Calling Shake each frame restarts the shake; the origin stays the pose captured
+            // before AlwaysShake kept it running.
             Shake(0,shake_intensity);
         }
     }
@@ -58,11 +58,15 @@ public class ObjectShake : MonoBehaviour
         // Also skips capturing the origin, so a shake requested while paused is dropped entirely.
         if (Time.timeScale == 0) //so this doesnt run when the game is paused
             return;
-        if (!isCamera)
+        // While AlwaysShake keeps a shake running, the pose is a shaken one, so the origin stays.
+        if (!AlwaysShake || temp_shake_intensity <= 0)
         {
-            originRotation = transform.rotation;
+            if (!isCamera)
+            {
+                originRotation = transform.rotation;
+            }
+            originPosition = transform.localPosition;
         }
-        originPosition = transform.localPosition;
 
         shake_intensity = intensity;
         temp_shake_intensity = shake_intensity;

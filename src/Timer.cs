@@ -67,12 +67,12 @@ public class Timer : MonoBehaviour
             if (isCountingDown == true) { t = currCountdownValue; }
             else { t = Time.time - startTime; }
 
-            // Minutes are whole t/60 and seconds the remainder, joined with no separator: 125 s
-            // gives "2" and "5".
+            // Minutes are whole t/60 and seconds the whole remainder in two digits, joined by a
+            // colon: 125 s gives "2:05".
             string hrs = ((int)t / 60).ToString();
-            string min = (t % 60).ToString();
+            string min = ((int)t % 60).ToString("00");
 
-            timerText.text = hrs + min;
+            timerText.text = hrs + ":" + min;
         }
     }
 

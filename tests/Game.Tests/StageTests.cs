@@ -54,6 +54,7 @@ public class StageTests
         Assert.True(GameObject.Find("KarmaGoal").activeSelf);
         Play.Run("frames 3600");
         Assert.Equal(0, Timer.current.t);
+        Assert.Equal("0:00", Timer.current.timerText.text);
         Assert.Equal(Color.red, Timer.current.timerText.color);
         Assert.True(Played("sfx_countdown"));
     }
@@ -192,6 +193,7 @@ public class StageTests
         Wheel(1);
         CharacterUI ui = CharacterUI.current;
         Assert.Equal(3, ui.m_UIShake);
+        Vector2 iconPlace = ui.m_UIOrigin;
         Assert.Equal("icon_Blaster", ui.WeaponIcon.sprite.name);
         Play.Run("hold Fire1", "frames 60");
         Assert.Equal("mat_face_angry_Telrilin", P.playerModel.transform.Find("Base/Torso/Face").GetComponent<Renderer>().material.name);
@@ -204,6 +206,10 @@ public class StageTests
         Play.Run("frames 20");
         Assert.Equal("star_filled", ui.notoStars[0].sprite.name);
         Assert.True(ui.healthMeter.fillAmount < 1);
+        Wheel(0);
+        Wheel(1);
+        Play.Run("frames 30");
+        Assert.Equal(iconPlace, ui.WeaponIcon.rectTransform.anchoredPosition);
     }
 
     [Fact]

@@ -231,6 +231,8 @@ public class TrackTests
         Play.Run("hold Fire1", "frames 40");
         Assert.True(c.GetComponent<NavMeshAgent>().isStopped);
         Assert.True(Vector3.Dot(c.transform.forward, Vector3.right) > 0.99f);
+        Play.Run("release Fire1", "frames 30");
+        Assert.False(c.GetComponent<NavMeshAgent>().isStopped);
     }
 
     [Fact]
@@ -415,5 +417,7 @@ public class TrackTests
         Track();
         Play.Run("frames 30");
         Assert.Equal("", Object.FindObjectOfType<DialogManager>().dialogtext.text);
+        Play.Run("frames 1230");
+        Assert.True(MusicManager.current.aSrc.isPlaying);
     }
 }

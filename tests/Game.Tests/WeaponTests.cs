@@ -15,6 +15,7 @@ public class WeaponTests
         Play.Run("hold Fire1", "frames 80", "release Fire1");
         Assert.True(T("Crate").Health < 40 && blaster.WeaponExp > 0);
         Assert.NotEqual(0, Camera.main.transform.localPosition.x);
+        Assert.InRange(Camera.main.transform.localPosition.x, -1.25f, 1.25f);
         Assert.True(blaster.isOverheating && Played("sfx_wepOverheat"));
         Assert.Equal(new Color(1, 0, 0, 1), blaster.weaponMaterial.GetColor("_EmissionColor"));
         Wheel(0);
