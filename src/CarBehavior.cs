@@ -227,6 +227,7 @@ public class CarBehavior : MonoBehaviour
         currentSpeed = speed;
         // A pending honk is cancelled once the car drives again.
         StopCoroutine("HonkAtEm");
+        HonkBuffer = false;
         ScreechIt = true;
         isAggro = false;
 

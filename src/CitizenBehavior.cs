@@ -130,7 +130,7 @@ public class CitizenBehavior : MonoBehaviour
 			targetBill_B.enabled = true;
 
 			//Orient transform
-			transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, 0);
+			transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, 0);
 
 			//Walk animation
 			spriteAnim.targetAnimation = 0;

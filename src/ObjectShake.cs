@@ -18,10 +18,12 @@ public class ObjectShake : MonoBehaviour
 
     private float temp_shake_intensity = 0;
     private float originalShakeIntensity;
+    private bool originalAlwaysShake;
 
     private void Awake()
     {
         originalShakeIntensity = shake_intensity;
+        originalAlwaysShake = AlwaysShake;
     }
     void OnCollisionEnter(Collision collision)
     {
@@ -72,16 +74,19 @@ public class ObjectShake : MonoBehaviour
         temp_shake_intensity = shake_intensity;
         if(time > 0)
         {
+            // Only the latest timed shake decides when the shake ends.
+            StopCoroutine("EndShake");
             StartCoroutine("EndShake", time);
         }
     }
 
     IEnumerator EndShake(float time)
     {
-        // Keeps the shake alive every frame until the timer restores the starting intensity.
+        // Keeps the shake alive every frame until the timer restores the starting intensity and
+        // AlwaysShake.
         AlwaysShake = true;
         yield return new WaitForSeconds(time);
         shake_intensity = originalShakeIntensity;
-        AlwaysShake = false;
+        AlwaysShake = originalAlwaysShake;
     }
 }

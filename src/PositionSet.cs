@@ -30,6 +30,7 @@ public class PositionSet : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         if (LookDirection)
