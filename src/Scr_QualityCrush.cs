@@ -33,4 +33,6 @@ public class Scr_QualityCrush : MonoBehaviour
 	}
 
 	void OnRenderImage(RenderTexture src, RenderTexture dest) { Graphics.Blit(src, dest, m_mat); }
+
+	void OnDestroy() { Destroy(m_mat); }
 }
