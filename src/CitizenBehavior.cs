@@ -130,7 +130,7 @@ public class CitizenBehavior : MonoBehaviour
 			targetBill_B.enabled = true;
 
 			//Orient transform
-			transform.rotation = Quaternion.Euler(transform.rotation.x, transform.rotation.y, 0);
+			transform.rotation = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, 0);
 
 			//Walk animation
 			spriteAnim.targetAnimation = 0;
@@ -175,6 +175,12 @@ public class CitizenBehavior : MonoBehaviour
 				Vector3 lookDir = playerTarget.position - transform.position;
 				Quaternion rotDir = Quaternion.LookRotation(new Vector3(lookDir.x, 0, lookDir.z));
 				transform.rotation = Quaternion.Slerp(transform.rotation, rotDir, Time.deltaTime * 22f);
+			}
+			else
+			{
+				agent.isStopped = false; //Resume agent
+				agent.speed = 55f; //Walk speed
+				agent.angularSpeed = 2000;
 			}
 		}
 		else
