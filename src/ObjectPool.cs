@@ -225,14 +225,16 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays a 2D sound on a pooled audio player; the volume stays as left by earlier use.
+	/// Plays a 2D sound on a pooled audio player at full volume.
 	/// </summary>
 	public static void PlaySound(AudioClip audioToPlay) {
 		Validate ();
 		GameObject audiotool = INTERNAL_SPAWN (0, Vector3.zero, Quaternion.identity);
 		audiotool.GetComponent<AudioSource> ().pitch = 1;
+		audiotool.GetComponent<AudioSource> ().volume = 1;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 
 	public static void PlaySound(AudioClip audioToPlay, float volume) {
@@ -242,6 +244,7 @@ public class ObjectPool : MonoBehaviour {
 		audiotool.GetComponent<AudioSource> ().pitch = 1;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 
 	public static void PlaySound(AudioClip audioToPlay, float volume, float pitch) {
@@ -252,6 +255,7 @@ public class ObjectPool : MonoBehaviour {
 		audiotool.GetComponent<AudioSource> ().volume = volume;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 	/// <summary>
 	/// Positional variants set full 3D blend at worldPoint.

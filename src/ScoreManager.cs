@@ -160,14 +160,13 @@ public class ScoreManager : MonoBehaviour
         incomingScore = 0;
         StopCoroutine("AccumulateScore");
         comboNameText.text = trickName + " (+" + score.ToString() + ")";
-        // Set before the comparison, so the check below never passes.
-        rateHold = scoreRate;
-
+        // Compared with the rate of the trick before, then kept for the next one.
         if (scoreRate != rateHold)
         {
             isBuildingScore = false;
             StopCoroutine("BuildScore");
         }
+        rateHold = scoreRate;
         if (scoreRate == 0)
         {
             scoreBank += score;

@@ -138,7 +138,7 @@ public class SummonStoreManager : MonoBehaviour
 		CameraFollowTELRILIN.current.loopAroundPlayer = true;
 		// A choice of 0 only refreshes the current weapon without stepping, then SlotChoice
 		// applies the slot highlight.
-		WeaponChoice(currentWeapon);
+		WeaponChoice(0);
 		SlotChoice(currentSlot);
 	}
 
@@ -220,12 +220,13 @@ public class SummonStoreManager : MonoBehaviour
 		// Shakes the slot being changed, even on a plain refresh.
 		if (enableUnnecessaryShakeFeature) { m_unnecessaryShakeFeature[currentSlot] = 3.0f; }
         bool isUnique = false;
+        int steps = 0;
 
         if (select > 0)
         {
-            // Steps forward with wraparound until no other slot holds the same index; with fewer
-            // unlocked weapons than slots in use this never ends.
-            while (!isUnique)
+            // Steps forward with wraparound until no other slot holds the same index; after one full
+            // round with none free the slot is left empty (-1).
+            while (!isUnique && steps++ < availableWeapons.Length)
             {
 				AudioManager.instance.Play("summonSelect02");
 			
@@ -245,7 +246,7 @@ public class SummonStoreManager : MonoBehaviour
 
         if (select < 0)
         {
-            while (!isUnique)
+            while (!isUnique && steps++ < availableWeapons.Length)
             {
 				AudioManager.instance.Play("summonSelect02");
 				
@@ -265,6 +266,7 @@ public class SummonStoreManager : MonoBehaviour
             }
         }
 
+        if (select != 0 && !isUnique) { currentWeapon = -1; }
         setSelections[currentSlot] = currentWeapon;
 		if (currentWeapon == -1) { selectedWeapons[currentSlot] = null; }
 

@@ -169,6 +169,10 @@ public class MenuTests
         Play.Run("frames 4");
         Assert.False(player.activeSelf);
         Assert.Same(ObjectPool.current.transform, player.transform.parent);
+        ObjectPool.PlaySound(Assets.Clip("far", 0.5f), Vector3.one, 0.7f);
+        ObjectPool.RemoveInstances();
+        ObjectPool.PlaySound(Assets.Clip("near", 0.5f));
+        Assert.Equal((0f, 1f), (player.GetComponent<AudioSource>().spatialBlend, AudioSource.log.Last().volume));
     }
 
     [Fact]

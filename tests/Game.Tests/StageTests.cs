@@ -15,10 +15,10 @@ public class StageTests
         Play.Run(shop);
     }
 
-    /// <summary>The stage with the shop's choice (by default the bat) confirmed and picked up.</summary>
+    /// <summary>The stage with the shop's choice (by default the bat, one step left) confirmed and picked up.</summary>
     internal static void Enter(params string[] shop)
     {
-        Load(shop);
+        Load(shop.Length > 0 ? shop : new[] { "axis Horizontal -1", "frames 1", "axis Horizontal 0" });
         Play.Run("tap Interact", "frames 60");
     }
 
@@ -79,14 +79,29 @@ public class StageTests
     [Fact]
     public void ShopChoicesDropAsPickupsThatFlyToThePlayerAndFillTheWheel()
     {
-        Load("tap Horizontal", "axis Vertical -1", "frames 1", "axis Vertical 0", "tap Horizontal", "frames 60");
+        Load();
         SummonStoreManager shop = SummonStoreManager.current;
+        Assert.Equal(-1, shop.setSelections[0]);
+        Play.Run("tap Horizontal", "axis Vertical -1", "frames 1", "axis Vertical 0", "tap Horizontal", "frames 60");
         Assert.Equal(new[] { "Blaster", "Railgun" }, shop.selectedWeapons.Where(w => w).Select(w => w.WeaponName));
         Assert.Equal("Railgun", shop.weaponName.text);
         Play.Run("tap Interact", "frames 90");
         Assert.Equal(new[] { "Fists", "Blaster", "Railgun" }, P.playerWep.weapons.Select(w => w.weaponInf.WeaponName));
         Assert.Equal("icon_Railgun", WeaponInventory.current.wepSlots[2].sprite.name);
         Assert.True(P.playerMov.enabled && !shop.isEnabled);
+    }
+
+    [Fact]
+    public void ShopWithFewerWeaponsThanSlotsLeavesASlotEmptyWhenNoneIsFree()
+    {
+        Play.Boot();
+        Play.Run("frames 2");
+        var unlocked = GameManager.instance.weaponPrefs.unlockedWeapons;
+        unlocked.RemoveAll(w => w.WeaponName == "Fists" || w.WeaponName == "Bat");
+        Play.Run("click Canvas_StageSelect StageSelection.Initialize", "frames 2", "tap Horizontal");
+        SummonStoreManager shop = SummonStoreManager.current;
+        Play.Run("axis Vertical -1", "frames 1", "axis Vertical 0", "tap Horizontal");
+        Assert.Equal(new[] { 1, -1 }, shop.setSelections.Take(2));
     }
 
     [Fact]
@@ -183,6 +198,9 @@ public class StageTests
         Play.Run("frames 900");
         Assert.Equal((25, 0), (ScoreManager.current.currentScore, ScoreManager.current.scoreBank));
         Assert.Equal("Ok!", ScoreManager.current.comboNameText.text);
+        ScoreManager.current.FormTrick("Cyclone", 1, 0.05f);
+        ScoreManager.current.FormTrick("LazerSprint", 2, 0.08f);
+        Assert.Equal(3, ScoreManager.current.scoreBank);
     }
 
     [Fact]

@@ -8,12 +8,13 @@ using Xunit;
 /// <summary>The track stage (build index 2): its track, dialog, town and helpers, played with input.</summary>
 public class TrackTests
 {
-    /// <summary>The track loaded from the menu; the summon shop closed (which begins the dialog), the dialog ended.</summary>
+    /// <summary>The track loaded from the menu; the summon shop closed with the bat (one step left), which begins the
+    /// dialog; the dialog ended.</summary>
     static Player Track(bool skipDialog = true)
     {
         Play.Boot();
         SceneManager.LoadScene(2);
-        Play.Run("frames 2", "tap Interact");
+        Play.Run("frames 1", "axis Horizontal -1", "frames 1", "axis Horizontal 0", "tap Interact");
         if (skipDialog) Play.Run("tap Cancel", "frames 2");
         return Player.current;
     }
