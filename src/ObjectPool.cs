@@ -48,17 +48,22 @@ public class ObjectPool : MonoBehaviour {
 	[Space]
 	[HideInInspector]
 	public int listSize = 4;
+	private UnityAction<Scene, LoadSceneMode> sceneHandler;
 	void Start() {
-		// A second pool destroys itself so only one instance stays across scenes.
+		// A second pool destroys itself so only one instance stays across scenes; a pool that Validate
+		// already started keeps its lists when the engine calls Start.
 		if (current != null && current != this) {
 			Destroy(gameObject);
 			return;
+		} else if (current == this) {
+			return;
 		} else {
 			ObjectPool.current = this;
-			SceneManager.sceneLoaded += (Scene scene, LoadSceneMode mode) => {
+			sceneHandler = (Scene scene, LoadSceneMode mode) => {
 				// When the Scene changes, default to removing all active instances of the objects available to the ObjectPool.
 				RemoveInstances();
 			};
+			SceneManager.sceneLoaded += sceneHandler;
 		}
 
 		audiotool = Resources.Load<GameObject>("ObjectPooling/Internal/AudioPlayerObject");
@@ -96,11 +101,17 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		RemoveInstances ();
+		SceneManager.sceneLoaded -= sceneHandler;
+		// A duplicate that destroys itself leaves the surviving pool's objects alone.
+		if (current == this) {
+			RemoveInstances ();
+		}
 	}
 
 	void OnDisable() {
-		RemoveInstances ();
+		if (current == this) {
+			RemoveInstances ();
+		}
 	}
 
 	public static void Validate() {

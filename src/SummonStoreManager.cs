@@ -120,9 +120,9 @@ public class SummonStoreManager : MonoBehaviour
 		availableWeapons = GameManager.instance.weaponPrefs.unlockedWeapons.ToArray();
 
 		foreach (WeaponType wep in availableWeapons) {
-			// Weapons without a WeaponObject add no mesh, so weaponMeshes and availableWeapons
-			// fall out of step from that weapon on.
-			if (wep.WeaponObject) { weaponMeshes.Add(wep.WeaponObject.GetComponent<MeshFilter>().sharedMesh); }
+			// Weapons without a WeaponObject add no mesh (null), so weaponMeshes keeps the indices of
+			// availableWeapons.
+			weaponMeshes.Add(wep.WeaponObject ? wep.WeaponObject.GetComponent<MeshFilter>().sharedMesh : null);
 		}
 
 		for (int i = 0; i < weaponSlots.Length; i++) {

@@ -196,5 +196,10 @@ public class MenuTests
         Play.Run("click Canvas_StageSelect StageSelection.Initialize", "frames 1");
         Assert.All(list, g => Assert.False(g.activeSelf));
         Assert.Single(Object.FindAll<ObjectPool>());
+        GameObject effect = ObjectPool.Spawn("DeathExplosion", Vector3.zero, Quaternion.identity);
+        new GameObject("ObjectPool").AddComponent<ObjectPool>();
+        Play.Run("frames 1");
+        Assert.True(effect.activeSelf);
+        Assert.Single(Object.FindAll<ObjectPool>());
     }
 }

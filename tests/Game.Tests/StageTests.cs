@@ -92,14 +92,16 @@ public class StageTests
     }
 
     [Fact]
-    public void ShopWithFewerWeaponsThanSlotsLeavesASlotEmptyWhenNoneIsFree()
+    public void ShopWithFewerWeaponsThanSlotsShowsEachMeshAndLeavesASlotEmptyWhenNoneIsFree()
     {
         Play.Boot();
         Play.Run("frames 2");
         var unlocked = GameManager.instance.weaponPrefs.unlockedWeapons;
         unlocked.RemoveAll(w => w.WeaponName == "Fists" || w.WeaponName == "Bat");
+        unlocked[0].WeaponObject = null;
         Play.Run("click Canvas_StageSelect StageSelection.Initialize", "frames 2", "tap Horizontal");
         SummonStoreManager shop = SummonStoreManager.current;
+        Assert.Equal("mesh_Railgun", shop.weaponMeshFilter.mesh.name);
         Play.Run("axis Vertical -1", "frames 1", "axis Vertical 0", "tap Horizontal");
         Assert.Equal(new[] { 1, -1 }, shop.setSelections.Take(2));
     }
