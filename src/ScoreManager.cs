@@ -224,11 +224,10 @@ public class ScoreManager : MonoBehaviour
             yield return new WaitForSeconds(0.0001f);
         }
 
-        // Exactly 100 matches neither of the first two checks and keeps the previous text.
         if (scoreCheck < 100)
             comboNameText.text = "Ok!";
 
-        if (scoreCheck > 100)
+        if (scoreCheck >= 100)
             comboNameText.text = "Good!";
 
         if (scoreCheck > 300)

@@ -136,10 +136,10 @@ public class SummonStoreManager : MonoBehaviour
 		wepDisplayCanvas.gameObject.SetActive(true);
 		summonShopCanvas.gameObject.SetActive(true);
 		CameraFollowTELRILIN.current.loopAroundPlayer = true;
-		// A choice of 0 only refreshes the current weapon without stepping, then SlotChoice
-		// applies the slot highlight.
+		// A choice of 0 only refreshes the current weapon and slot without stepping; SlotChoice
+		// also applies the slot highlight.
 		WeaponChoice(0);
-		SlotChoice(currentSlot);
+		SlotChoice(0);
 	}
 
 	void SummonShop() { 
