@@ -48,17 +48,22 @@ public class ObjectPool : MonoBehaviour {
 	[Space]
 	[HideInInspector]
 	public int listSize = 4;
+	private UnityAction<Scene, LoadSceneMode> sceneHandler;
 	void Start() {
-		// A second pool destroys itself so only one instance stays across scenes.
+		// A second pool destroys itself so only one instance stays across scenes; a pool that Validate
+		// already started keeps its lists when the engine calls Start.
 		if (current != null && current != this) {
 			Destroy(gameObject);
 			return;
+		} else if (current == this) {
+			return;
 		} else {
 			ObjectPool.current = this;
-			SceneManager.sceneLoaded += (Scene scene, LoadSceneMode mode) => {
+			sceneHandler = (Scene scene, LoadSceneMode mode) => {
 				// When the Scene changes, default to removing all active instances of the objects available to the ObjectPool.
 				RemoveInstances();
 			};
+			SceneManager.sceneLoaded += sceneHandler;
 		}
 
 		audiotool = Resources.Load<GameObject>("ObjectPooling/Internal/AudioPlayerObject");
@@ -96,11 +101,17 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		RemoveInstances ();
+		SceneManager.sceneLoaded -= sceneHandler;
+		// A duplicate that destroys itself leaves the surviving pool's objects alone.
+		if (current == this) {
+			RemoveInstances ();
+		}
 	}
 
 	void OnDisable() {
-		RemoveInstances ();
+		if (current == this) {
+			RemoveInstances ();
+		}
 	}
 
 	public static void Validate() {
@@ -225,14 +236,16 @@ public class ObjectPool : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Plays a 2D sound on a pooled audio player; the volume stays as left by earlier use.
+	/// Plays a 2D sound on a pooled audio player at full volume.
 	/// </summary>
 	public static void PlaySound(AudioClip audioToPlay) {
 		Validate ();
 		GameObject audiotool = INTERNAL_SPAWN (0, Vector3.zero, Quaternion.identity);
 		audiotool.GetComponent<AudioSource> ().pitch = 1;
+		audiotool.GetComponent<AudioSource> ().volume = 1;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 
 	public static void PlaySound(AudioClip audioToPlay, float volume) {
@@ -242,6 +255,7 @@ public class ObjectPool : MonoBehaviour {
 		audiotool.GetComponent<AudioSource> ().pitch = 1;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 
 	public static void PlaySound(AudioClip audioToPlay, float volume, float pitch) {
@@ -252,6 +266,7 @@ public class ObjectPool : MonoBehaviour {
 		audiotool.GetComponent<AudioSource> ().volume = volume;
 		audiotool.GetComponent<AudioSource> ().PlayOneShot (audioToPlay);
 		audiotool.GetComponent<AudioSource> ().spatialize = false;
+		audiotool.GetComponent<AudioSource> ().spatialBlend = 0;
 	}
 	/// <summary>
 	/// Positional variants set full 3D blend at worldPoint.

@@ -160,14 +160,13 @@ public class ScoreManager : MonoBehaviour
         incomingScore = 0;
         StopCoroutine("AccumulateScore");
         comboNameText.text = trickName + " (+" + score.ToString() + ")";
-        // Set before the comparison, so the check below never passes.
-        rateHold = scoreRate;
-
+        // Compared with the rate of the trick before, then kept for the next one.
         if (scoreRate != rateHold)
         {
             isBuildingScore = false;
             StopCoroutine("BuildScore");
         }
+        rateHold = scoreRate;
         if (scoreRate == 0)
         {
             scoreBank += score;
@@ -225,11 +224,10 @@ public class ScoreManager : MonoBehaviour
             yield return new WaitForSeconds(0.0001f);
         }
 
-        // Exactly 100 matches neither of the first two checks and keeps the previous text.
         if (scoreCheck < 100)
             comboNameText.text = "Ok!";
 
-        if (scoreCheck > 100)
+        if (scoreCheck >= 100)
             comboNameText.text = "Good!";
 
         if (scoreCheck > 300)

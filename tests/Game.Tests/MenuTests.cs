@@ -169,6 +169,10 @@ public class MenuTests
         Play.Run("frames 4");
         Assert.False(player.activeSelf);
         Assert.Same(ObjectPool.current.transform, player.transform.parent);
+        ObjectPool.PlaySound(Assets.Clip("far", 0.5f), Vector3.one, 0.7f);
+        ObjectPool.RemoveInstances();
+        ObjectPool.PlaySound(Assets.Clip("near", 0.5f));
+        Assert.Equal((0f, 1f), (player.GetComponent<AudioSource>().spatialBlend, AudioSource.log.Last().volume));
     }
 
     [Fact]
@@ -191,6 +195,11 @@ public class MenuTests
 
         Play.Run("click Canvas_StageSelect StageSelection.Initialize", "frames 1");
         Assert.All(list, g => Assert.False(g.activeSelf));
+        Assert.Single(Object.FindAll<ObjectPool>());
+        GameObject effect = ObjectPool.Spawn("DeathExplosion", Vector3.zero, Quaternion.identity);
+        new GameObject("ObjectPool").AddComponent<ObjectPool>();
+        Play.Run("frames 1");
+        Assert.True(effect.activeSelf);
         Assert.Single(Object.FindAll<ObjectPool>());
     }
 }
