@@ -110,10 +110,10 @@ public class WickWeapon : MonoBehaviour
                         {
                             // Draws the trail from this mark back toward the previous target, 15
                             // units above it to match the effect height.
-                            var target2 = curses[i - 1].parent;
-                            if (target2 != null)
+                            var prevTarget = curses[i - 1].parent;
+                            if (prevTarget != null)
                             {
-                                t.AddPosition(target2.position + new Vector3(0, 15, 0));
+                                t.AddPosition(prevTarget.position + new Vector3(0, 15, 0));
                             }
                             t.numCapVertices = 0;
                             t.time = 0.3f;
@@ -126,9 +126,9 @@ public class WickWeapon : MonoBehaviour
             var pos = new Vector3(target.transform.position.x, target.transform.position.y + 15, target.transform.position.z);
             // The effect is parented to the target, so it moves with it and is destroyed along
             // with it.
-            GameObject t2 = Instantiate(curseEffects[CurrentLevel - 1], pos, Quaternion.identity, target.transform);
-            t2.AddComponent<TrailRenderer>().material = trailMaterial;
-            curses.Add(t2.transform);
+            GameObject curseObj = Instantiate(curseEffects[CurrentLevel - 1], pos, Quaternion.identity, target.transform);
+            curseObj.AddComponent<TrailRenderer>().material = trailMaterial;
+            curses.Add(curseObj.transform);
             // Each new mark restarts the expiry countdown, so all marks expire together after the
             // last one.
             StopAllCoroutines();
@@ -190,10 +190,10 @@ public class WickWeapon : MonoBehaviour
             {
                 if (curses[i - 1] != null)
                 {
-                    var target = curses[i - 1].transform;
-                    if (target != null && curse!=null)
+                    var prevCurse = curses[i - 1].transform;
+                    if (prevCurse != null && curse!=null)
                     {
-                        curse.GetComponent<TrailRenderer>().AddPosition(target.position + new Vector3(0, 15, 0));
+                        curse.GetComponent<TrailRenderer>().AddPosition(prevCurse.position + new Vector3(0, 15, 0));
                     }
                 }
             }
