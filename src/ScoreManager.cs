@@ -224,19 +224,19 @@ public class ScoreManager : MonoBehaviour
             yield return new WaitForSeconds(0.0001f);
         }
 
-        if (scoreCheck < 100)
+        if (scoreCheck < (int)ScoreSet.midrange)
             comboNameText.text = "Ok!";
 
-        if (scoreCheck >= 100)
+        if (scoreCheck >= (int)ScoreSet.midrange)
             comboNameText.text = "Good!";
 
-        if (scoreCheck > 300)
+        if (scoreCheck > (int)ScoreSet.decent)
             comboNameText.text = "Nice!";
 
-        if (scoreCheck > 500)
+        if (scoreCheck > (int)ScoreSet.high)
             comboNameText.text = "Awesome!!";
 
-        if (scoreCheck > 800)
+        if (scoreCheck > (int)ScoreSet.insane)
             comboNameText.text = "Holy crap...";
 
 
