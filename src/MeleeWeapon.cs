@@ -233,12 +233,10 @@ public class MeleeWeapon : MonoBehaviour
                 // experience. A target at 0 or below is credited death experience a second time.
                 if(thit.Health > 5) {  
                     
-                    float bonusExp = thit.hurtExperience;
-                    playerWep.GainExp(bonusExp);
+                    playerWep.GainExp(thit.hurtExperience);
                 }else {
                    
-                    float bonusExp = thit.deathExperience;
-                    playerWep.GainExp(bonusExp);
+                    playerWep.GainExp(thit.deathExperience);
                 }
 
                 if(thit.Health <= 0) {
