@@ -51,9 +51,9 @@ public class Info_weaponry : MonoBehaviour
                     weaponComponent.weaponSpecs.weaponObject = weaponComponent.gameObject;
                     weaponComponent.weaponSpecs.weaponMaterial = weaponComponent.GetComponent<MeshRenderer>().material;
                     weaponComponent.weaponSpecs.GunEnd = weaponObjInitia.gameObject.transform.Find("gunEnd");
-                    weaponComponent.weaponSpecs.muzzleFlashes[0] = weaponObjInitia.gameObject.transform.Find($"gunEnd/muzzle_lv{1}").GetComponent<ParticleSystem>();
-                    weaponComponent.weaponSpecs.muzzleFlashes[1] = weaponObjInitia.gameObject.transform.Find($"gunEnd/muzzle_lv{2}").GetComponent<ParticleSystem>();
-                    weaponComponent.weaponSpecs.muzzleFlashes[2] = weaponObjInitia.gameObject.transform.Find($"gunEnd/muzzle_lv{3}").GetComponent<ParticleSystem>();
+                    weaponComponent.weaponSpecs.muzzleFlashes[0] = weaponObjInitia.gameObject.transform.Find("gunEnd/muzzle_lv1").GetComponent<ParticleSystem>();
+                    weaponComponent.weaponSpecs.muzzleFlashes[1] = weaponObjInitia.gameObject.transform.Find("gunEnd/muzzle_lv2").GetComponent<ParticleSystem>();
+                    weaponComponent.weaponSpecs.muzzleFlashes[2] = weaponObjInitia.gameObject.transform.Find("gunEnd/muzzle_lv3").GetComponent<ParticleSystem>();
 
                     // Instantiate appends "(Clone)", so the prefab name is restored for lookups by
                     // name.
