@@ -112,15 +112,15 @@ public class Target : MonoBehaviour
         shape.scale = new Vector3(targetInf.bloodRadiusScale, targetInf.bloodRadiusScale, targetInf.bloodRadiusScale);
         var emission = blood.emission;
         emission.rateOverTime = targetInf.bloodEmissionRate;
-        var time = blood.rotationOverLifetime;
-        time.enabled = true;
+        var rotationOverLifetime = blood.rotationOverLifetime;
+        rotationOverLifetime.enabled = true;
         // A constant 55 rotation speed on each axis makes the blood sprites tumble.
-        time.x = 55;
-        time.y = 55;
-        time.z = 55;
-        var sheape = blood.sizeOverLifetime;
-        sheape.enabled = true;
-        sheape.separateAxes = true;
+        rotationOverLifetime.x = 55;
+        rotationOverLifetime.y = 55;
+        rotationOverLifetime.z = 55;
+        var sizeOverLifetime = blood.sizeOverLifetime;
+        sizeOverLifetime.enabled = true;
+        sizeOverLifetime.separateAxes = true;
         main.simulationSpace = ParticleSystemSimulationSpace.World;
         gameObject.GetComponent<ParticleSystemRenderer>().material = targetInf.bloodSprite;
     }
