@@ -360,12 +360,12 @@ public class CameraFollowTELRILIN : MonoBehaviour
             // frame later.
             CameraObj.fieldOfView = PerspCamCounter;
 
-            var x = playerWep.weapons[playerWep.currentWeapon].weaponInf.povZoom;
+            var povZoom = playerWep.weapons[playerWep.currentWeapon].weaponInf.povZoom;
 
             if (Input.GetButton("Fire2") && playerWep.weapons[playerWep.currentWeapon].weaponInf.povZoom > 0)
             {
 
-                if (CameraObj.fieldOfView > x)
+                if (CameraObj.fieldOfView > povZoom)
                 {
                     // Closes 10% of the gap to the weapon's zoom FOV each frame. From 60 toward 30
                     // that gives 57, then 54.3, and so on. The rate depends on frame rate.
@@ -470,21 +470,21 @@ public class CameraFollowTELRILIN : MonoBehaviour
         {
             if (playerRB.velocity.magnitude > 5.5f)
             {
-                var clampCount = 20f;
-                var fovClamp = 6.5f;
+                var driftRoll = 20f;
+                var turnRoll = 6.5f;
 
                 if (isDrifting)
                 {
-                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * clampCount) - camCounter) , -0.2f, 0.2f);
+                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * driftRoll) - camCounter) , -0.2f, 0.2f);
                     
                 }
-                else if(Mathf.Abs(camCounter) > Mathf.Abs(fovClamp))
+                else if(Mathf.Abs(camCounter) > Mathf.Abs(turnRoll))
                 {
-                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * fovClamp) - camCounter), -0.2f, 0.2f);
+                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * turnRoll) - camCounter), -0.2f, 0.2f);
                 }
                 else
                 {
-                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * fovClamp) - camCounter), -0.5f, 0.5f);
+                    camCounter += Mathf.Clamp(((Mathf.Sign(horiz) * turnRoll) - camCounter), -0.5f, 0.5f);
                 }
 
 
