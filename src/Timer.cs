@@ -69,10 +69,10 @@ public class Timer : MonoBehaviour
 
             // Minutes are whole t/60 and seconds the whole remainder in two digits, joined by a
             // colon: 125 s gives "2:05".
-            string hrs = ((int)t / 60).ToString();
-            string min = ((int)t % 60).ToString("00");
+            string mins = ((int)t / 60).ToString();
+            string secs = ((int)t % 60).ToString("00");
 
-            timerText.text = hrs + ":" + min;
+            timerText.text = mins + ":" + secs;
         }
     }
 
