@@ -79,9 +79,9 @@ public class ObjectPool : MonoBehaviour {
 		// Automatically disable collisions with the infinite layer because it will cause performance issues.
 		// Probably do not use the infinite layer!
 		// Feel free to disable this in newer Unity updates.
-		for (int i = 0; i < 0 + 31; i++) {
+		for (int i = 0; i < 31; i++) {
 			// Turns off 2D collisions between layers 0 to 30 and layer 31.
-			Physics2D.IgnoreLayerCollision (i, 0 + 31, true);
+			Physics2D.IgnoreLayerCollision (i, 31, true);
 		}
 
 		DontDestroyOnLoad (this.gameObject);

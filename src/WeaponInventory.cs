@@ -86,7 +86,7 @@ public class WeaponInventory : MonoBehaviour
             // A centred stick keeps the current choice.
             if (Input.GetAxisRaw("Joy_LStick Vertical") != 0.0f || Input.GetAxisRaw("Joy_LStick Horizontal") != 0.0f)
                 m_angle = Mathf.Atan2(Input.GetAxisRaw("Joy_LStick Vertical"), Input.GetAxisRaw("Joy_LStick Horizontal")) 
-                * 57.2957795f + 18.0f;
+                * Mathf.Rad2Deg + 18.0f;
         }
         else
             m_angleSmoothing = m_angleSmoothing 
@@ -95,7 +95,7 @@ public class WeaponInventory : MonoBehaviour
         // Mouse motion is smoothed and only turns the pointer once its length passes 2, so small
         // drifts keep the current choice.
         if (m_angleSmoothing.magnitude > 2.0f)
-            m_angle = Mathf.Atan2(m_angleSmoothing.y, m_angleSmoothing.x) * 57.2957795f + 18.0f;
+            m_angle = Mathf.Atan2(m_angleSmoothing.y, m_angleSmoothing.x) * Mathf.Rad2Deg + 18.0f;
 
 		if (toSelect == weapon) { isSwitching = false; }
 		// Uses unscaled time because timeScale is 0 while the menu is open.
