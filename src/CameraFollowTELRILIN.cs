@@ -396,8 +396,6 @@ public class CameraFollowTELRILIN : MonoBehaviour
 
     {
 
-        float tRt = Input.GetAxis("Fire2");
-
         if(isDialog == false)
         {
             if (Input.GetButtonDown("Fire2"))

@@ -16,8 +16,6 @@ public class EndOfTrack : MonoBehaviour
             // The stage's timer stops and turns red.
             Timer.current.Finnish();
 
-            GameManager gameMan = FindObjectOfType<GameManager>();
-
             Invoke("DelayToWin", 3f);
 
             WinGFX.SetActive(true);

@@ -150,7 +150,7 @@ public class PlayerHoverBoard : MonoBehaviour
         if(isCharging)
         {
             foreach (RaycastHit hitTarget in Physics.SphereCastAll(
-                new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z), 
+                transform.localPosition,
                 5, transform.forward, 55))
             {
                 if (hitTarget.collider.CompareTag("target"))
@@ -384,7 +384,6 @@ public class PlayerHoverBoard : MonoBehaviour
             driftSpark.Stop();
 
         ParticleSystem.MainModule ikM = impactKick.main;
-        ParticleSystem.EmissionModule ikE = impactKick.emission;
 
         if (!isSpinning)
         {
