@@ -91,7 +91,7 @@ public class ObjectPool : MonoBehaviour {
 			objectLists.Add(list);
 			// Prewarms listSize inactive copies of each prefab under the pool object.
 			for (int j = 0; j < listSize; j++) {
-                GameObject g = (GameObject)Instantiate(objects[i], Vector3.zero, objects[i].transform.rotation);
+                GameObject g = Instantiate(objects[i], Vector3.zero, objects[i].transform.rotation);
 
                 g.transform.SetParent(this.gameObject.transform);
                 g.SetActive(false);
@@ -384,7 +384,7 @@ public class ObjectPool : MonoBehaviour {
         if (ID != 0)
         {
             // A newly grown copy skips the Rigidbody reset since it starts fresh from the prefab.
-            GameObject g = (GameObject)Instantiate(current.objects[ID], Vector3.zero, current.objects[ID].transform.rotation);
+            GameObject g = Instantiate(current.objects[ID], Vector3.zero, current.objects[ID].transform.rotation);
 
             g.transform.SetParent(current.gameObject.transform);
             current.objectLists[ID].Add(g);
@@ -405,7 +405,7 @@ public class ObjectPool : MonoBehaviour {
         }
         else
         {
-            GameObject g = (GameObject)Instantiate(current.audiotool, Vector3.zero, current.objects[0].transform.rotation);
+            GameObject g = Instantiate(current.audiotool, Vector3.zero, current.objects[0].transform.rotation);
 
             g.transform.SetParent(current.gameObject.transform);
             current.objectLists[0].Add(g);
